@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[ExecuteInEditMode, AddComponentMenu("Layout/Auto Grid Layout Group", 152)]
+public class AutoGridLayout : GridLayoutGroup 
+{
+	[SerializeField]
+	bool m_IsColumn;
+
+	[SerializeField]
+	public int m_Column = 1;
+
+	[SerializeField]
+	public int m_Row = 1;
+
+	/// <summary>
+	/// Column mode fixes the column count, row mode the row count; the other comes from the child
+	/// count. For example, 10 children and 3 columns give 4 rows, and cell width is (width −
+	/// 2·spacing.x − padding) / 3.
+	/// </summary>
+	public override void CalculateLayoutInputHorizontal() 
+	{
+		base.CalculateLayoutInputHorizontal();
+
+		float dividend = -1;
+		float divisor = -1;
+		if (m_IsColumn) 
+		{		
+			dividend = m_Column;
+			// Non-positive counts are treated as 1.
+			if(dividend <= 0)
+				dividend = 1;
+			divisor = ( Mathf.CeilToInt(transform.childCount / (float)dividend));
+		} 
+		else 
+		{
+			divisor = m_Row;
+			if(divisor <= 0)
+				divisor = 1;
+			dividend = ( Mathf.CeilToInt(transform.childCount / (float)divisor));
+		}
+
+		var newSizeHeight = rectTransform.rect.height - ((divisor - 1) * spacing.y) - (padding.top + padding.bottom);
+		var newSizeWidth = rectTransform.rect.width - ((dividend - 1) * spacing.x) - (padding.right + padding.left);
+		var newSize = new Vector2(newSizeWidth / (float)dividend, newSizeHeight / (float)divisor);
+		cellSize = newSize;
+	}
+}

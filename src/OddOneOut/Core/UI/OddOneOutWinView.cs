@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using OddOneOut.Extensions;
+using OddOneOut.Core.Game;
+using OddOneOut.Services;
+
+namespace OddOneOut.Core.UI
+{
+	public class OddOneOutWinView : OddOneOutUIView
+	{
+		public OddOneOutWinView()
+		{
+		}
+
+		public override void OnViewLoaded(OddOneOutUIViewController controller)
+		{
+			base.OnViewLoaded(controller);
+
+			GetChild<Button>("button (continue)").onClick.AddListener(() =>
+			{
+				GameController g = GameObject.FindObjectOfType<GameController>();
+				g.INPUT_PlayAgain();
+				ViewController.UnloadView(this);
+			});
+
+			// Unlike continue, this does not unload the view itself.
+			GetChild<Button>("button (back)").onClick.AddListener(() =>
+			{
+				GameController g = GameObject.FindObjectOfType<GameController>();
+				g.INPUT_BackToMenu();
+			});
+
+			// Logged each time this screen loads, so every win screen shown counts as one event.
+			OddOneOutServices.LogEvent("OddOneOut.Events.OnGameWin");
+		}
+	}
+}
