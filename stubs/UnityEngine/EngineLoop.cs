@@ -281,7 +281,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
             var go = new GameObject(true) { name = source.name, tag = source.tag, layer = source.layer };
-            if (!source.activeSelf) go.SetActive(false);
+            go.m_Active = source.activeSelf;
             map[source] = go;
             foreach (var c in source.components)
             {

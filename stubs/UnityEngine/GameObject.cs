@@ -12,7 +12,7 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal bool inScene;
         [NonSerialized] internal bool persistent;
-        bool m_Active = true;
+        internal bool m_Active = true;
         public string tag = "Untagged";
         public int layer;
 
