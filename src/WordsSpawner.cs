@@ -163,6 +163,8 @@ public class WordsSpawner : MonoBehaviour
     {
         var pos = new Vector2(x * 0.55f, transform.position.y);
         GameObject redLine = Instantiate<GameObject>(RedLinePrefab, pos, Quaternion.identity);
+        // The prefab is one cell wide; the line covers the row's width cells the words leave free.
+        redLine.transform.localScale = new Vector3(width, 1, 1);
         return redLine;
     }
 
