@@ -37,7 +37,7 @@ public struct Word
         NameLength = nameLength;
         Image = image;
         Letters = letters;
-        BackColor = ColorHexConvertor.hexToColor(back);
+        BackColor = ColorHexConvertorForMultiGame.hexToColor(back);
         BossImage = bossImage;
         TextLevelData = textLevelData;
 
