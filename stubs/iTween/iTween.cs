@@ -162,7 +162,6 @@ public class iTween : MonoBehaviour
         if (a is float) return Mathf.LerpUnclamped((float)a, ToFloat(b), k);
         if (a is Vector3) return Vector3.LerpUnclamped((Vector3)a, (Vector3)b, k);
         if (a is Vector2) return Vector2.LerpUnclamped((Vector2)a, (Vector2)b, k);
-        if (a is Color) return Color.LerpUnclamped((Color)a, (Color)b, k);
         return b;
     }
 
