@@ -31,6 +31,9 @@ namespace WordStacks.Core.UI
 
             GetChild<Button>("button (back)").onClick.AddListener(() => { SceneManager.LoadScene("SelectGame"); });
 
+            GetChild<Button>("button (level select)").onClick.AddListener(() => { ViewController.CreateView<WordStacksLevelSelectView>(); ViewController.UnloadView(this); });
+            GetChild<Button>("button (options)").onClick.AddListener(() => { ViewController.CreateView<WordStacksOptionsView>(); ViewController.UnloadView(this); });
+
             var numImages = WordStacksUIUtils.CreateNumberImageElements(levelNum + 1, m_NumericSpriteCollection, playLevelButton.transform);
 
             foreach(var numImage in numImages)
