@@ -1,0 +1,5 @@
+// Stand-in for UnityEngine.Assertions: Assert.
+namespace UnityEngine.Assertions
+{
+    public static class Assert { }
+}

@@ -1,0 +1,53 @@
+// Stand-in for UnityEngine.JsonUtility: reads JSON into the fields Unity's serializer uses (public
+// or [SerializeField] fields of primitives, strings, enums, arrays, lists and [Serializable] types).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public static class JsonUtility
+    {
+        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
+
+        public static object FromJson(string json, Type type)
+        {
+            using var doc = JsonDocument.Parse(json);
+            return Read(doc.RootElement, type);
+        }
+
+        static object Read(JsonElement e, Type t)
+        {
+            if (e.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
+            if (t == typeof(string)) return e.GetString();
+            if (t == typeof(bool)) return e.GetBoolean();
+            if (t.IsEnum) return Enum.ToObject(t, e.GetInt32());
+            if (t.IsPrimitive) return Convert.ChangeType(e.GetDouble(), t);
+            if (t.IsArray)
+            {
+                var items = new List<object>();
+                foreach (var item in e.EnumerateArray()) items.Add(Read(item, t.GetElementType()));
+                var array = Array.CreateInstance(t.GetElementType(), items.Count);
+                for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
+                return array;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var list = (IList)Activator.CreateInstance(t);
+                foreach (var item in e.EnumerateArray()) list.Add(Read(item, t.GetGenericArguments()[0]));
+                return list;
+            }
+            // Unity runs the default constructor where there is one, else leaves the fields zeroed.
+            object obj = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+            for (var bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
+                foreach (var f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsNotSerialized && e.TryGetProperty(f.Name, out var v))
+                        f.SetValue(obj, Read(v, f.FieldType));
+            return obj;
+        }
+    }
+}
