@@ -381,6 +381,8 @@ namespace UnityEngine
                 if (current is IEnumerator nested && !(current is CustomYieldInstruction)) { c.stack.Push(nested); continue; }
                 c.waitingOn = current;
                 if (current is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
+                // End-of-frame waits resume in the order they were made.
+                if (current is WaitForEndOfFrame) { coroutines.Remove(c); coroutines.Add(c); }
                 return;
             }
         }

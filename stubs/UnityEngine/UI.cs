@@ -71,7 +71,7 @@ namespace UnityEngine.UI
         public void Dispose() { }
     }
 
-    [RequireComponent(typeof(CanvasRenderer))]
+    [RequireComponent(typeof(RectTransform), typeof(CanvasRenderer))]
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
