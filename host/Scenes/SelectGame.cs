@@ -1,5 +1,5 @@
 // Scene SelectGame: the game picker (GenerateGameButtons on a canvas) and the persistent
-// analytics controller.
+// service controllers (analytics, ads, billing, downloads, push, sharing).
 using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
@@ -26,6 +26,13 @@ public static class SelectGameScene
         for (int i = 1; i <= 7; i++) picker.Set("PrefabType" + i, GameButtonPrefab("GameButton" + i));
 
         Obj("DevToDevController").AddComponent<DevToDevController>();
+        Obj("AdvertiseController").AddComponent<AdvertiseController>();
+        Obj("IAPController").AddComponent<IAPController>();
+        Obj("FirebaseController").AddComponent<FirebaseController>();
+        Obj("AmplitudeController").AddComponent<AmplitudeController>();
+        Obj("GameAnalyticsController").AddComponent<GameAnalyticsController>();
+        Obj("OneSignalController").AddComponent<OneSignalController>();
+        Obj("BranchController").AddComponent<BranchController>();
     }
 
     static GameObject GameButtonPrefab(string name)

@@ -20,5 +20,11 @@ namespace DevToDev
             Events.Add(eventName);
             Debug.Log("DevToDev event: " + eventName);
         }
+
+        public static void CustomEvent(string eventName, CustomEventParams eventParams)
+        {
+            Events.Add(eventName);
+            Debug.Log("DevToDev event: " + eventName + " " + eventParams);
+        }
     }
 }

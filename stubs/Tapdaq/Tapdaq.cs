@@ -1,7 +1,6 @@
 // Stand-in for the Tapdaq ad SDK (Tapdaq namespace): no network. Init raises TapdaqConfigLoaded on the
 // next frame; a Load call makes that ad ready and raises AdAvailable; showing a ready ad raises AdClosed
-// (and RewardVideoValidated with a valid reward for a rewarded video). Callbacks are raised from the
-// SDK's own persistent handler object, as the SDK's native bridge does.
+// (and RewardVideoValidated with a valid reward for a rewarded video). Callbacks come from the frame loop.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -133,33 +132,11 @@ namespace Tapdaq
             return true;
         }
 
-        // Callbacks reach the game on a later frame through the SDK's persistent handler object.
+        // Callbacks reach the game from the frame loop, as the SDK's native bridge sends them, not
+        // from inside the call that caused them.
         static void Post(Action callback)
         {
-            TDEventHandler.Post(callback);
-        }
-    }
-
-    public class TDEventHandler : MonoBehaviour
-    {
-        static TDEventHandler instance;
-        readonly Queue<Action> pending = new Queue<Action>();
-
-        internal static void Post(Action callback)
-        {
-            if (instance == null)
-            {
-                GameObject go = new GameObject("TapdaqV1");
-                DontDestroyOnLoad(go);
-                instance = go.AddComponent<TDEventHandler>();
-            }
-            instance.pending.Enqueue(callback);
-        }
-
-        void Update()
-        {
-            int count = pending.Count;
-            for (int i = 0; i < count; i++) pending.Dequeue()();
+            EngineLoop.Schedule(Time.time, callback);
         }
     }
 }
