@@ -1,0 +1,67 @@
+using OneLine.Extensions;
+using UnityEngine;
+
+namespace OneLine.Core.UI
+{
+    /// <summary>
+    /// Base for every OneLine screen. The controller that spawned a view is stored on load, so the
+    /// view can open the next screen and unload itself.
+    /// </summary>
+    public abstract class OneLineUIView : MonoBehaviour
+    {
+        public OneLineUIViewController ViewController { get; protected set; }
+
+        public delegate void OneLineUIViewEvent<in T>(T view) where T : OneLineUIView;
+
+        public delegate void OneLineUIViewEvent<in T, in U>(T view, U value) where T : OneLineUIView;
+
+        /// <summary>
+        /// Overrides must call this base, or ViewController stays unset.
+        /// </summary>
+        public virtual void OnViewLoaded(OneLineUIViewController controller)
+        {
+            this.ViewController = controller;
+        }
+
+        public virtual void OnViewUnloaded()
+        {
+        }
+
+        /// <summary>
+        /// Looks a child up by name at any depth and returns its component of type T. A missing
+        /// child or component is logged with this view as context and returns null.
+        /// </summary>
+        public T GetChild<T>(string childname) where T : MonoBehaviour
+        {
+            Transform child = transform.FindRecursive(childname);
+
+            if (child == null)
+            {
+                Debug.LogError($"no child with name '{childname}' exists as a child of '{this.name}'", this.gameObject);
+                return null;
+            }
+
+            var component = child.GetComponent(typeof(T)) as T;
+
+            if (component == null)
+            {
+                Debug.LogError($"child does not contain a component of type ({typeof(T).Name})", this.gameObject);
+            }
+
+            return component;
+        }
+
+        /// <summary>
+        /// Raising an event with no subscribers does nothing.
+        /// </summary>
+        protected void BroadcastUIViewEvent<T>(T view, OneLineUIViewEvent<T> evnt) where T : OneLineUIView
+        {
+            evnt?.Invoke(view);
+        }
+
+        protected void BroadcastUIViewEvent<T, U>(T view, OneLineUIViewEvent<T, U> evnt, U value) where T : OneLineUIView
+        {
+            evnt?.Invoke(view, value);
+        }
+    }
+}

@@ -1,0 +1,3 @@
+// Namespaces the OneLine files name in their usings but hold no types of their own yet.
+namespace OneLine.Exceptions { }
+namespace OneLine.Core.Utilities { }
