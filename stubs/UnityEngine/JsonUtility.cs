@@ -1,10 +1,12 @@
-// Stand-in for UnityEngine.JsonUtility: reads JSON into the fields Unity's serializer uses (public
-// or [SerializeField] fields of primitives, strings, enums, arrays, lists and [Serializable] types).
+// Stand-in for UnityEngine.JsonUtility: reads JSON into, and writes JSON from, the fields Unity's
+// serializer uses (public or [SerializeField] fields of primitives, strings, enums, arrays, lists and
+// [Serializable] types).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 
 namespace UnityEngine
 {
@@ -16,6 +18,34 @@ namespace UnityEngine
         {
             using var doc = JsonDocument.Parse(json);
             return Read(doc.RootElement, type);
+        }
+
+        public static string ToJson(object obj) => ToJson(obj, false);
+        public static string ToJson(object obj, bool prettyPrint) =>
+            obj == null ? "" : Write(obj, obj.GetType()).ToJsonString(new JsonSerializerOptions { WriteIndented = prettyPrint });
+
+        static JsonNode Write(object v, Type t)
+        {
+            if (v == null) return t == typeof(string) ? JsonValue.Create("") : null;
+            if (t.IsEnum) return JsonValue.Create(Convert.ToInt32(v));
+            if (v is bool b) return JsonValue.Create(b);
+            if (v is string s) return JsonValue.Create(s);
+            if (v is float f) return JsonValue.Create(f);
+            if (v is double d) return JsonValue.Create(d);
+            if (t.IsPrimitive) return JsonValue.Create(Convert.ToInt64(v));
+            if (v is IList items)
+            {
+                var element = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+                var array = new JsonArray();
+                foreach (var item in items) array.Add(Write(item, element));
+                return array;
+            }
+            var node = new JsonObject();
+            for (var bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
+                foreach (var fi in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((fi.IsPublic || fi.GetCustomAttribute<SerializeField>() != null) && !fi.IsNotSerialized)
+                        node[fi.Name] = Write(fi.GetValue(v), fi.FieldType);
+            return node;
         }
 
         static object Read(JsonElement e, Type t)
