@@ -10,6 +10,7 @@ namespace LinkTwo.Core.UI
         public override void OnViewLoaded(LinkTwoUIViewController controller)
         {
             base.OnViewLoaded(controller);
+            this.GetChild<Button>("button (menu)").onClick.AddListener(()=> ReturnToMenu());
         }
 
         /// <summary>

@@ -15,6 +15,8 @@ namespace LinkTwo.Core.UI
 
             this.GetChild<Button>("button (play)").onClick.AddListener(()=> LaunchLevel());
             this.GetChild<Button>("button (back)").onClick.AddListener(()=> SceneManager.LoadScene("SelectGame"));
+            this.GetChild<Button>("button (level select)").onClick.AddListener(()=> { ViewController.CreateView<LinkTwoLevelSelectView>(); ViewController.UnloadView(this); });
+            this.GetChild<Button>("button (settings)").onClick.AddListener(()=> { ViewController.CreateView<LinkTwoSettingsView>(); ViewController.UnloadView(this); });
 
             int lvlInd = LinkTwoProgression.CurrentLevelIndex;
             // The progression index is zero-based, so index 0 shows "LEVEL 1".
