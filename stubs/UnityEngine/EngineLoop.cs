@@ -231,7 +231,7 @@ namespace UnityEngine
         {
             behaviours.Remove(b);
             StopCoroutines(b, c => true);
-            scheduled.RemoveAll(s => s.owner == b);
+            scheduled.RemoveAll(s => ReferenceEquals(s.owner, b));
         }
 
         // ---- instantiate ----
