@@ -50,7 +50,10 @@ namespace LinkTwo.Core.UI
 
         private void OnLevelSelectButtonPress(TextAsset level)
         {
-            // The level is built from the asset's text before this screen is removed.
+            // The clicked level becomes the current one, so the win screen's retry and next level
+            // follow on from it. The level is built from the asset's text before this screen is
+            // removed.
+            LinkTwoProgression.SetCurrentLevel(System.Array.IndexOf(LinkTwoProgression.Levels, level));
             LinkTwoGameModeController.Instance.Create(level.text);
             ViewController.UnloadView(this);
         }
@@ -58,6 +61,7 @@ namespace LinkTwo.Core.UI
         private Button CreateLevelButton(string levelname)
         {
             var child = Instantiate(LevelButtonTemplate.gameObject, Vector3.zero, Quaternion.identity);
+            child.name = levelname;
             // Scale is reset after reparenting into the grid, so the layout's scaling does not
             // carry over to the clone.
             child.transform.SetParent(GridLayoutGroup.transform);
