@@ -78,7 +78,7 @@ public static class LinkTwoScene
     /// <summary>A tile: its frame (selected, deselected, hinted) and its picture in a child.</summary>
     static LinkTwoCell GameCell()
     {
-        var go = Obj("LinkTwoCellGame", null, typeof(SpriteRenderer), typeof(BoxCollider2D));
+        var go = Obj("LinkTwoCellGame", null, typeof(SpriteRenderer));
         go.GetComponent<SpriteRenderer>().sprite = Sprite("LT_Cell_Deselected");
         var picture = Obj("picture", go.transform).AddComponent<SpriteRenderer>();
         return Prefab(go).AddComponent<LinkTwoCellGame>()
