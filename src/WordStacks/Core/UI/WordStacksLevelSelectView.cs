@@ -58,10 +58,12 @@ namespace WordStacks.Core.UI
 
         private void LaunchLevel(Button button, TextAsset level)
         {
+            // The clicked level becomes the current one before the game view reads its number and
+            // title; the level is parsed from the asset's JSON on click.
+            WordStacksProgression.SetCurrentLevel(LevelButtons.IndexOf(button));
+
             var gameMode = WordStacksGameModeController.Instance.CreateGameMode();
 
-            // The level is parsed from the asset's JSON on click, and the progression's current
-            // level is left unchanged.
             gameMode.SetLevel(JsonUtility.FromJson<WordStacksLevelData>(level.text));
 
             ViewController.UnloadView(this);

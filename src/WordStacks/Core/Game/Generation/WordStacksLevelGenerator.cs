@@ -343,6 +343,9 @@ namespace WordStacks.Core.Game.Generation
                 // 2, 3 and 4 end up at y 3, 4 and 5.
                 GridLookup.AddCell(cell, next + WordStacksGridCoordinate2D.Up);
                 next += WordStacksGridCoordinate2D.Up;
+
+                // expand bounds over the raised cells too, so closing the column gaps moves them
+                Bounds.Y = Mathf.Max(Bounds.Y, next.Y + 1);
             }
         }
 
