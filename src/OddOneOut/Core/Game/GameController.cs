@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine.UI;
 using OddOneOut.Data;
 using OddOneOut.Services;
@@ -287,14 +288,14 @@ namespace OddOneOut.Core.Game
                             else invalidField = true;
                             break;
                         case "TIME_LIMIT":
-                            if (float.TryParse(data, out tempFloat))
+                            if (float.TryParse(data, NumberStyles.Float, CultureInfo.InvariantCulture, out tempFloat))
                             {
                                 Timer = tempFloat;
                             }
                             else invalidField = true;
                             break;
                         case "ADD_TIME_LIMIT_AMOUNT":
-                            if (float.TryParse(data, out tempFloat))
+                            if (float.TryParse(data, NumberStyles.Float, CultureInfo.InvariantCulture, out tempFloat))
                             {
                                 AddTimeAmount = tempFloat;
                             }
@@ -320,7 +321,7 @@ namespace OddOneOut.Core.Game
                             break;
 
                         case "ANIMATION_FRAME_RATE":
-                            if (float.TryParse(data, out tempFloat))
+                            if (float.TryParse(data, NumberStyles.Float, CultureInfo.InvariantCulture, out tempFloat))
                             {
                                 // Zero or negative rates are rejected to avoid a division by zero
                                 // or a negative frame time.
