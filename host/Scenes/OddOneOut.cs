@@ -46,7 +46,7 @@ public static class OddOneOutScenes
     {
         var rt = UI(name, null, 0, 0, Screen.width, Screen.height, typeof(T));
         Text(rt, "Title", name.Replace("OddOneOut", ""), 0, 600);
-        for (int i = 0; i < buttons.Length; i++) Button(rt, buttons[i], y: 200 - i * 200);
+        for (int i = 0; i < buttons.Length; i++) Button(rt, buttons[i], y: -500 - i * 200);
         Prefab(rt.gameObject);
         return rt.GetComponent<T>();
     }

@@ -4,6 +4,7 @@ using OddOneOut.Core.Game;
 
 namespace OddOneOut
 {
+    using GameController = OddOneOut.Core.Game.GameController;
     public class AmountLeftDisplay : MonoBehaviour
     {
         public string ValueDisplay;

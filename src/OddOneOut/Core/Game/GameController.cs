@@ -811,7 +811,7 @@ namespace OddOneOut.Core.Game
             if (PowerAmountSkipLevel > 0)
             {
                 PowerAmountSkipLevel--;
-                SceneManager.LoadScene("OddOneOut_Menu");
+                INPUT_BackToMenu();
                 OddOneOutServices.LogEvent("OddOneOut.Events.OnUsePower", "skip");
             }
         }

@@ -8,6 +8,7 @@ using UnityEngine.Events;
 
 namespace OddOneOut.Core.UI
 {
+    using GameController = OddOneOut.Core.Game.GameController;
     //Level Text
     public class LevelCounter : MonoBehaviour
     {

@@ -7,6 +7,7 @@ using UnityEngine.SceneManagement;
 
 namespace OddOneOut.Core.UI
 {
+    using GameController = OddOneOut.Core.Game.GameController;
     public class OddOneOutMenuView : OddOneOutUIView
     {
         [SerializeField]

@@ -7,6 +7,7 @@ using OddOneOut.Services;
 
 namespace OddOneOut.Core.UI
 {
+    using GameController = OddOneOut.Core.Game.GameController;
 	public class OddOneOutWinView : OddOneOutUIView
 	{
 		public OddOneOutWinView()

@@ -4,6 +4,7 @@ using UnityEngine.UI;
 
 namespace OddOneOut.Core.UI
 {
+    using GameController = OddOneOut.Core.Game.GameController;
     public class PlayFieldHider : MonoBehaviour
     {
         public Image img;

@@ -4,6 +4,7 @@ using OddOneOut.Core.Game;
 
 namespace OddOneOut.Core.UI
 {
+    using GameController = OddOneOut.Core.Game.GameController;
     //Timer
     public class TimeDisplay : MonoBehaviour
     {
