@@ -437,11 +437,10 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.Advance(FrameStep);
-            // Start comes before input, as the EventSystem delivers it in its Update.
-            foreach (var b in Running()) if (!b.started) { b.started = true; Call(b, "Start"); }
             DispatchPointer();
             fixedTime += Time.deltaTime;
             while (fixedTime >= Time.fixedDeltaTime) { fixedTime -= Time.fixedDeltaTime; foreach (var b in Running()) Call(b, "FixedUpdate"); }
+            foreach (var b in Running()) if (!b.started) { b.started = true; Call(b, "Start"); }
             foreach (var b in Running()) if (b.started) Call(b, "Update");
             RunScheduled();
             ResumeCoroutines(false);
