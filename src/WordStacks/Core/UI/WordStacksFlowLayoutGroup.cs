@@ -3,7 +3,8 @@ using UnityEngine.UI;
 namespace WordStacks.Core.UI
 {
     /// <summary>
-    /// Lays out the progress window's word containers left to right, wrapping into rows.
+    /// The progress window's layout group, which places its word containers in rows; there is no
+    /// layout pass here, so it only marks the container.
     /// </summary>
     public class WordStacksFlowLayoutGroup : LayoutGroup
     {
