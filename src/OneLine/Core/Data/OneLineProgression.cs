@@ -33,8 +33,6 @@ namespace OneLine.Core.Data
 			int cachLevelIndex = PlayerPrefs.GetInt("OL_SDATA_LEVEL", 0);
 
             SetCurrentLevel(cachLevelIndex);
-
-			SetCurrentLevel(0);
         }
 	}
 }

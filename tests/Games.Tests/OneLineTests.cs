@@ -1,0 +1,128 @@
+using System.IO;
+using System.Linq;
+using OneLine.Core.Curve;
+using OneLine.Core.Game;
+using UnityEngine;
+using Xunit;
+
+public class OneLineTests
+{
+    const string Menu = "Canvas/OneLineMenuViewController/Menu/";
+    const string Game = "Canvas/OneLineGameViewController/Game/";
+    const string Shape = "OneLineGameModeController/OneLineGameModeMain/OneLineDrawableShapeController";
+
+    // Screen points (192 px a world unit, origin at 540 960) of level 2: a triangle A B C with a tail C D.
+    const string AtoBtoC = "down 252 768\nmove 320 768\nmove 540 768\nmove 828 768\nmove 770 864\nmove 540 1248\n";
+    const string CtoD = "move 540 1306\nmove 540 1536\n";
+    const string DtoCtoA = "down 540 1536\nmove 540 1450\nmove 540 1248\nmove 482 1152\nmove 252 768\n";
+
+    static string AtLevel(int index)
+    {
+        string dir = Player.NewDataDir();
+        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"OL_SDATA_LEVEL\": {\"int\": " + index + "}}");
+        return dir;
+    }
+
+    [Fact]
+    public void MenuPlaysTheSavedLevelAndBackReturnsToThePicker()
+    {
+        var run = Player.Run($"show {Menu}label (level num)\nclick {Menu}button (play)\nshow {Shape}", "OneLine", AtLevel(1));
+        Assert.Contains("\"LEVEL 2\"", run.Output);
+        Assert.Contains("OneLineLinearCurve_3", run.Output);
+        Assert.DoesNotContain("OneLineCubicBezierSpline", run.Output);
+
+        var back = Player.Run($"click {Menu}button (back)\nscene", "OneLine");
+        Assert.Contains("> scene\nSelectGame", back.Output);
+    }
+
+    [Fact]
+    public void TracingEveryCurveWinsAndNextSavesAndPlaysTheNextLevel()
+    {
+        var run = Player.Run($"click {Menu}button (play)\ndown 252 960\nmove 300 960\nmove 400 960\nmove 540 960\n" +
+            $"show {Shape}\nmove 612 1068\nmove 684 1104\nmove 756 1068\nmove 828 960\nup\nshow Canvas\n" +
+            $"click Canvas/OneLineGameViewController/Win/button (next)\nshow {Shape}", "OneLine");
+        Assert.Contains("OnDrawableSegmentComplete(OneLineLinearCurve_1)", run.Output);
+        Assert.Contains("  OneLineLinearCurve_1\n    OneLineCurveRenderer\n", run.Output);
+        Assert.Contains("OnDrawableSegmentComplete(OneLineCubicBezierSpline_0)", run.Output);
+        Assert.Contains("label (complete) \"COMPLETE\"", run.Output);
+        Assert.Contains("OneLineLinearCurve_3", run.Output.Substring(run.Output.IndexOf("button (next)\n>")));
+        Assert.Contains("\"OL_SDATA_LEVEL\": {\n    \"int\": 1", run.Prefs.Replace("\r", ""));
+    }
+
+    [Fact]
+    public void DeadEndFailsUntilUndoOrRetryAndLettingGoResetsTheStroke()
+    {
+        var run = Player.Run($"click {Menu}button (play)\n{AtoBtoC}{CtoD}up\ndown 540 1248\nmove 482 1152\nmove 252 768\nup\n" +
+            $"click {Game}button (hint)\nclick {Game}button (undo)\nshow {Shape}\nclick {Game}button (retry)\n" +
+            $"{DtoCtoA}move 320 768\nup\ndown 320 768\nmove 540 768\nmove 828 768\nmove 770 864\nmove 540 1248\nup\nshow Canvas", "OneLine", AtLevel(1));
+        string failed = run.Output.Substring(0, run.Output.IndexOf("> click " + Game + "button (hint)"));
+        Assert.DoesNotContain("OneLineLinearCurve_2)", failed);
+        Assert.Contains("> click " + Game + "button (hint)\nHint\n", run.Output);
+        Assert.Contains("undo OneLineLinearCurve_3", run.Output);
+        Assert.Contains("  OneLineLinearCurve_1\n    OneLineCurveRenderer\n  OneLineLinearCurve_2\n  OneLineLinearCurve_3\n  preview", run.Output);
+        Assert.Contains("reset all curves", run.Output);
+        Assert.Contains("ResetFrom(OneLineLinearCurve_0)", run.Output);
+        Assert.Contains("label (complete) \"COMPLETE\"", run.Output);
+    }
+
+    [Fact]
+    public void NextAfterTheLastLevelPlaysItAgain()
+    {
+        var run = Player.Run($"click {Menu}button (play)\ndown 348 576\nmove 400 576\nmove 732 576\nmove 732 650\nmove 732 960\n" +
+            "move 692 1098\nmove 540 1176\nmove 388 1098\nmove 348 960\nmove 348 900\nmove 348 576\nup\n" +
+            $"click Canvas/OneLineGameViewController/Win/button (next)\nshow {Shape}", "OneLine", AtLevel(2));
+        Assert.Contains("level 3 isn't available", run.Output);
+        Assert.Contains("OneLineCubicBezierSpline_0", run.Output.Substring(run.Output.IndexOf("isn't available")));
+        Assert.Contains("\"int\": 2", run.Prefs);
+    }
+
+    [Fact]
+    public void CubicBezierEvaluatesAndItsSplitHalvesMeet()
+    {
+        Vector3 p0 = new Vector3(0, 0), p1 = new Vector3(0, 2), p2 = new Vector3(2, 2), p3 = new Vector3(2, 0);
+        Assert.Equal(p0, CubicBezier.Evaluate(p0, p1, p2, p3, 0));
+        Assert.Equal(p3, CubicBezier.Evaluate(p0, p1, p2, p3, 1));
+        Assert.Equal(new Vector3(1, 1.5f), CubicBezier.Evaluate(p0, p1, p2, p3, 0.5f));
+
+        var left = CubicBezier.SplitLeft(p0, p1, p2, p3, 0.3f);
+        var right = CubicBezier.SplitRight(p3, p2, p1, p0, 0.3f);
+        Vector3 split = CubicBezier.Evaluate(p0, p1, p2, p3, 0.3f);
+        Assert.Equal(p0, left[0]);
+        Assert.Equal(split, left[3]);
+        Assert.Equal(split, right[3]);
+        Assert.Equal(p3, right[0]);
+        Assert.True(CubicBezier.Evaluate(p0, p1, p2, p3, 0.15f) == CubicBezier.Evaluate(left[0], left[1], left[2], left[3], 0.5f));
+        Assert.True(CubicBezier.Evaluate(p0, p1, p2, p3, 0.65f) == CubicBezier.Evaluate(right[3], right[2], right[1], right[0], 0.5f));
+    }
+
+    [Fact]
+    public void ShapeControllerFindsNeighboursFailsAtADeadEndUndoesAndCompletes()
+    {
+        PlaySession.Start("OneLine");
+        var a = new Vector3(-1.5f, -1); var b = new Vector3(1.5f, -1); var c = new Vector3(0, 1.5f); var d = new Vector3(0, 3);
+        OneLineCurve[] curves = { OneLineLinearCurve.Create(a, b), OneLineLinearCurve.Create(b, c), OneLineLinearCurve.Create(c, a), OneLineLinearCurve.Create(c, d) };
+        var shape = OneLineDrawableShapeController.Create(curves);
+        int failed = 0, complete = 0;
+        shape.OnShapeFailed += s => failed++;
+        shape.OnShapeComplete += s => complete++;
+        Assert.Equal(new[] { curves[1], curves[2] }, curves[3].NeighboursStart);
+        Assert.Empty(curves[3].NeighboursEnd);
+
+        PlaySession.Run(AtoBtoC + CtoD + "up");
+        Assert.Equal(1, failed);
+        Assert.Equal(new[] { true, true, false, true }, curves.Select(x => x.Complete));
+        Assert.All(curves, x => Assert.Null(x.GetComponent<OneLineDrawableSegment>()));
+
+        shape.Undo();
+        PlaySession.Run("wait 0.1");
+        Assert.Equal(new[] { true, true, false, false }, curves.Select(x => x.Complete));
+        Assert.NotNull(curves[2].GetComponent<OneLineDrawableSegment>());
+        Assert.NotNull(curves[3].GetComponent<OneLineDrawableSegment>());
+
+        shape.Reset();
+        PlaySession.Run(DtoCtoA + "move 320 768\nmove 828 768\nmove 770 864\nmove 540 1248\nup");
+        Assert.Equal(1, complete);
+        Assert.Equal(1, failed);
+        Assert.All(curves, x => Assert.True(x.Complete));
+    }
+}
