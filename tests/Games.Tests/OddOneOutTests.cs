@@ -24,11 +24,11 @@ public class OddOneOutTests
     }
 
     [Fact]
-    public void MenuOpensLevelSelectWhoseSetsOpenTheGameAndBackGoesToThePicker()
+    public void PickerOpensMenuWhoseLevelSelectOpensTheGameAndBackGoesToThePicker()
     {
-        var run = Player.Run("click Canvas/Views/OddOneOutMenuView/button (play)\n" + Menu + "show Canvas/Views\n" +
+        var run = Player.Run("click Canvas/Games/3/GameButton2(Clone)\nwait 0.1\nclick Canvas/Views/OddOneOutMenuView/button (play)\n" + Menu + "show Canvas/Views\n" +
             "click Canvas/Views/OddOneOutLevelSelectView/Hex\nwait 0.1\nscene\nshow Canvas/CurrentLevelText\n" +
-            "click Canvas/button (skip)\nwait 0.1\nscene\nclick Canvas/Views/OddOneOutMenuView/button (back)\nscene", "OddOneOut_Menu");
+            "click Canvas/button (skip)\nwait 0.1\nscene\nclick Canvas/Views/OddOneOutMenuView/button (back)\nscene");
         Assert.Contains("no object: Canvas/Views/OddOneOutMenuView/button (play)", run.Output);
         Assert.Contains("Flat\n      Counter \"0 / 2\"\n    Hex\n      Counter \"0 / 1\"", run.Output);
         Assert.Contains("> scene\nOddOneOut_Game", run.Output);
