@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -76,7 +77,15 @@ public static class PlaySession
         {
             foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            type.TypeInitializer?.Invoke(null, null);
+            // Reflection's Invoke on a type initializer runs nothing, so it is called through IL.
+            if (type.TypeInitializer is ConstructorInfo init)
+            {
+                var rerun = new DynamicMethod("rerun", null, null, type.Module, true);
+                var il = rerun.GetILGenerator();
+                il.Emit(OpCodes.Call, init);
+                il.Emit(OpCodes.Ret);
+                rerun.Invoke(null, null);
+            }
         }
     }
 }
