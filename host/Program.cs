@@ -59,9 +59,8 @@ public static class Program
         switch (cmd)
         {
             case "show":
-                foreach (var root in rest.Length == 0 ? EngineLoop.Roots().ToArray() : new[] { Find(rest) })
-                    if (root != null && root.activeInHierarchy) Show(root.transform, 0);
-                    else Console.WriteLine("no object: " + rest);
+                foreach (var root in rest.Length == 0 ? EngineLoop.Roots().ToArray() : new[] { Active(rest) })
+                    if (root != null) Show(root.transform, 0);
                 break;
             case "click":
                 if (Active(rest) is GameObject target) EngineLoop.PointerClick(target);
