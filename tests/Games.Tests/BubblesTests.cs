@@ -34,7 +34,7 @@ public class BubblesTests
     [Fact]
     public void EscapedCorrectWordsAreShownAndCostALifeWrongOnesJustGo()
     {
-        var run = Player.Run(Repeat("wait 0.5\nshow CorrectWord(Clone)", 30) + "show Canvas", "BubblesGame", AtLevel(2));
+        var run = Player.Run(Repeat("wait 0.5\nshow CorrectWord(Clone)", 40) + "show Canvas", "BubblesGame", AtLevel(2));
         Assert.Contains("CorrectWord(Clone)\n  Letter1 <", run.Output);
         Assert.Contains("    Heart1 <Heart>\n  WinPanel", run.Output);
     }
