@@ -287,18 +287,18 @@ public class CrosswordsGenerator
                 crosswordOriginX = right;
                 crosswordOriginY = up;
                 
-                crosswordWidth = left - right;
-                crosswordHeight = down - up;
+                crosswordWidth = left - right + 1;
+                crosswordHeight = down - up + 1;
             }
         }
         
         Debug.Log(generatedWords.Count + "/" + fixedwordsList.Count + " size: " + generatedWordsSize);
         for (int i = 0; i < generatedWords.Count; i++)
         {
-            // Shifts the layout so the minimum corner sits at the origin, and flips Y to match the
-            // downward indexing used in BuildWordsToArray.
+            // Shifts the layout so the minimum corner sits at the origin; Y already grows downward,
+            // as the rows do in BuildWordsToArray.
             generatedWords[i].StartingPosition.X -= crosswordOriginX;
-            generatedWords[i].StartingPosition.Y = -generatedWords[i].StartingPosition.Y + crosswordOriginY;
+            generatedWords[i].StartingPosition.Y -= crosswordOriginY;
         }
 
         generatedCrosswordWords = generatedWords;
@@ -318,8 +318,8 @@ public class CrosswordsGenerator
                 }
                 else
                 {
-                    // Vertical words are written with decreasing Y because of the flip above.
-                    letters[generatedWord.StartingPosition.X, generatedWord.StartingPosition.Y - i] = generatedWord.Word[i];
+                    // Vertical words are written downward, with increasing Y.
+                    letters[generatedWord.StartingPosition.X, generatedWord.StartingPosition.Y + i] = generatedWord.Word[i];
                 }
             }
         }
