@@ -1,0 +1,9 @@
+// Stand-in for the engine's SortingGroup (UnityEngine.Rendering): holds the sorting values, draws nothing.
+namespace UnityEngine.Rendering
+{
+    public class SortingGroup : Behaviour
+    {
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingOrder { get; set; }
+    }
+}
