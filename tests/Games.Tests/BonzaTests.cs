@@ -60,7 +60,7 @@ public class BonzaTests
     {
         var run = Player.Run("show Tutorial\nclick Canvas/Hud/Hint\nshow Tutorial\nshow Canvas/Hud/Hint\nclick Canvas/Hud/Next\nwait 0.1\nshow Canvas/Hud/Hint",
             "BonzaGame", DataWith(Prefs(2, 1)));
-        Assert.Contains("> show Tutorial\nno object: Tutorial", run.Output);
+        Assert.Contains("> show Tutorial\ninactive: Tutorial", run.Output);
         Assert.Contains("> show Tutorial\nTutorial\n  Finger <Finger>\n  TilePlaceholder(Clone)", run.Output);
         Assert.Contains("Hint (off)\n  HintsLeft \"0\"\n> click Canvas/Hud/Next", run.Output);
         Assert.EndsWith("Hint (off)\n  HintsLeft \"0\"\n", run.Output.Replace("\r", ""));
