@@ -71,7 +71,9 @@ public class SnakeWord : MonoBehaviour
             var num = free[Random.Range(0, free.Count)];
             free.Remove(num);
 
-            breakers.Add(NewBlock(Random.Range(1, 27)));
+            var breaker = NewBlock(Random.Range(1, 27));
+            breaker.name = "Breaker";
+            breakers.Add(breaker);
             breakerCells.Add(num);
         }
     }
