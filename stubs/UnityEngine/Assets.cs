@@ -138,6 +138,14 @@ namespace UnityEngine
                     if (asset != null) result.Add(asset);
                 }
             else if (Load(path, type) is Object single) result.Add(single);
+            // As in the Unity editor, the project's own Resources folders (under Assets/ of the working
+            // directory, where editor tools write assets) are read too.
+            string assets = Path.Combine(Directory.GetCurrentDirectory(), "Assets");
+            if (Directory.Exists(assets))
+                foreach (var resources in Directory.GetDirectories(assets, "Resources", SearchOption.AllDirectories).OrderBy(d => d, StringComparer.Ordinal))
+                    if (Directory.Exists(Path.Combine(resources, path)))
+                        foreach (var file in Directory.GetFiles(Path.Combine(resources, path), "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+                            if (!file.EndsWith(".meta") && FromFile(file, type) is Object asset) result.Add(asset);
             return result.ToArray();
         }
 

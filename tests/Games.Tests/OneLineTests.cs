@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using OneLine.Core.Curve;
+using OneLine.Core.Data;
 using OneLine.Core.Game;
 using UnityEngine;
 using Xunit;
@@ -124,5 +125,108 @@ public class OneLineTests
         Assert.Equal(1, complete);
         Assert.Equal(1, failed);
         Assert.All(curves, x => Assert.True(x.Complete));
+    }
+
+    // ---- the level editor: world point (x, y) is screen (540 + 192x, 960 + 192y) until zoomed or panned ----
+    const string E = "Canvas/OneLineEditorViewController/";
+    static string Tool(string name) => $"click {E}Editor/button (tool) {name}\n";
+    static string Click(int x, int y) => $"down {x} {y}\nup\n";
+    static string Save(string name) => $"click {E}Editor/button (save)\ntype {E}Save/input field (name) {name}\nclick {E}Save/button (save)\nclick {E}Save/button (close)\n";
+    static readonly string SplineAcross = Tool("(create bezier spline)") + Click(348, 960) + Click(732, 960);
+
+    static PlayerRun Editor(string commands) => Player.Run($"click {Menu}button (editor)\n" + commands, "OneLine");
+
+    static OneLineLevelData Saved(PlayerRun run, string name) =>
+        JsonUtility.FromJson<OneLineLevelData>(File.ReadAllText(Path.Combine(run.DataDir, "Assets/One Line/Resources/Levels", name + ".json")));
+
+    static void Near(float x, float y, Vector3 v) => Assert.True(Mathf.Abs(v.x - x) < 0.02f && Mathf.Abs(v.y - y) < 0.02f, $"({x}, {y}) != {v}");
+
+    [Fact]
+    public void EditorOpensFromTheMenuAndExitsBackToIt()
+    {
+        var run = Editor($"show {E}Editor/button (tool) (add point)\nclick {E}Editor/button (exit)\nshow Canvas");
+        Assert.Contains("button (tool) (add point) (off)", run.Output);
+        Assert.Contains("  OneLineEditorViewController\n  OneLineMenuViewController\n    Menu\n", run.Output);
+    }
+
+    [Fact]
+    public void EditorCreatesSplinesAddsAndDragsPointsAndHandlesInEachTangentMode()
+    {
+        var run = Editor(SplineAcross + Click(732, 1152) + Tool("(select)") + "down 732 960\nmove 750 980\nmove 780 1000\nup\n" +
+            "down 858 980\nmove 870 1000\nmove 900 1040\nup\n" + Save("mirrored") +
+            Tool("(set tangent) (aligned)") + "down 888 1020\nmove 900 1040\nmove 940 1040\nup\n" + Save("aligned") +
+            Tool("(set tangent) (broken)") + "down 928 1040\nmove 940 1060\nmove 960 1100\nup\n" + Save("broken"));
+        var mirrored = Saved(run, "mirrored").Splines.Single();
+        Assert.Equal(3, mirrored.Anchors.Count);
+        Near(1, 1, mirrored.Anchors[2]);
+        Near(1.156f, 0.104f, mirrored.Anchors[1]);
+        Near(1.812f, 0.312f, mirrored.HandlesRight[1]);
+        Near(0.5f, -0.104f, mirrored.HandlesLeft[1]);
+
+        var aligned = Saved(run, "aligned").Splines.Single();
+        Vector3 anchor = aligned.Anchors[1], left = aligned.HandlesLeft[1] - anchor, right = aligned.HandlesRight[1] - anchor;
+        Assert.True(Vector3.Dot(left.normalized, right.normalized) < -0.99f);
+        Assert.Equal((mirrored.HandlesLeft[1] - anchor).magnitude, left.magnitude, 1);
+        Assert.NotEqual(mirrored.HandlesRight[1], aligned.HandlesRight[1]);
+
+        var broken = Saved(run, "broken").Splines.Single();
+        Near(aligned.HandlesLeft[1].x, aligned.HandlesLeft[1].y, broken.HandlesLeft[1]);
+        Near(aligned.HandlesRight[1].x + 0.104f, aligned.HandlesRight[1].y + 0.208f, broken.HandlesRight[1]);
+    }
+
+    [Fact]
+    public void EditorDrawsLinesAlignsPointsSplitsSplinesAndRemovesPointsLinesAndSplines()
+    {
+        var run = Editor(SplineAcross + Click(732, 1152) + Tool("(create linear curve)") + Click(348, 768) + Click(732, 768) +
+            Tool("(align points)") + Click(732, 768) + Click(732, 960) + Tool("(split spline)") + Click(540, 960) + Save("split") +
+            Tool("(remove point)") + Click(732, 1152) + Click(348, 768) + Save("removed") + Click(444, 960) + Save("spline removed"));
+        var split = Saved(run, "split");
+        Near(1, 0, split.Lines.Single().P1);
+        Near(-1, -1, split.Lines.Single().P0);
+        Assert.Equal(2, split.Splines.Count);
+        Assert.Contains(split.Splines, s => s.Anchors.Count == 2 && s.Anchors[0] == new Vector3(-1, 0) && s.Anchors[1] == new Vector3(0, 0));
+        Assert.Contains(split.Splines, s => s.Anchors.Count == 3 && s.Anchors[0] == new Vector3(0, 0));
+
+        var removed = Saved(run, "removed");
+        Assert.Empty(removed.Lines);
+        Assert.Contains(removed.Splines, s => s.Anchors.Count == 2 && s.Anchors[0] == new Vector3(0, 0) && s.Anchors[1] == new Vector3(1, 0));
+        Near(0, 0, Saved(run, "spline removed").Splines.Single().Anchors[0]);
+    }
+
+    [Fact]
+    public void EditorPansAndZoomsWithinItsSteps()
+    {
+        var run = Editor($"click {E}Editor/button (zoom out)\nclick {E}Editor/button (zoom in)\nclick {E}Editor/button (zoom in)\n" +
+            Tool("(pan)") + "down 540 960\nmove 640 960\nup\n" + SplineAcross + Save("view"));
+        var spline = Saved(run, "view").Splines.Single();
+        Near(-0.8f - 0.278f, 0, spline.Anchors[0]);
+        Near(0.8f - 0.278f, 0, spline.Anchors[1]);
+    }
+
+    [Fact]
+    public void EditorSettingsSetTheTemplateAndTheLines()
+    {
+        var run = Editor(SplineAcross + $"click {E}Editor/button (settings)\nclick {E}Settings/button (template cycle) (right)\n" +
+            $"type {E}Settings/input field (template scale) 2\ntype {E}Settings/input field (template alpha) 0.5\n" +
+            $"type {E}Settings/input field (line width) 0.2\ntype {E}Settings/input field (line alpha) x\ntype {E}Settings/input field (line alpha) 0.8\n" +
+            $"click {E}Settings/button (close)\nshow canvas (editor) (world space) (template)\n" + Save("settings"));
+        Assert.Contains("OneLineEditorTemplateRenderer <template_house>", run.Output);
+        var editor = Saved(run, "settings").LevelEditorData;
+        Assert.Equal(("template_house", 2f, 0.5f, 0.2f, 0.8f), (editor.TemplateName, editor.TemplateScale, editor.TemplateAlpha, editor.LineWidth, editor.LineAlpha));
+    }
+
+    [Fact]
+    public void EditorSavesClearsAndLoadsALevelBackAsSaved()
+    {
+        string cycle = string.Concat(Enumerable.Repeat($"click {E}Load/button (level cycle) (right)\n", 10));
+        var run = Editor(SplineAcross + Click(732, 1152) + Tool("(create linear curve)") + Click(348, 960) + Click(732, 1152) + Save("level") +
+            $"click {E}Editor/button (clear)\nshow canvas (editor) (world space) (controlpoints)\nclick {E}Editor/button (load)\n" +
+            $"click {E}Load/button (load)\n{cycle}show {E}Load/label (current level name)\nclick {E}Load/button (load)\nclick {E}Load/button (close)\n" + Save("again"));
+        Assert.Contains("> show canvas (editor) (world space) (controlpoints)\ncanvas (editor) (world space) (controlpoints)\n>", run.Output);
+        Assert.Contains("label (current level name) \"level\"", run.Output);
+        var level = Saved(run, "level");
+        Assert.Equal(3, level.Splines.Single().Anchors.Count);
+        Assert.Single(level.Lines);
+        Assert.Equal(JsonUtility.ToJson(level), JsonUtility.ToJson(Saved(run, "again")));
     }
 }

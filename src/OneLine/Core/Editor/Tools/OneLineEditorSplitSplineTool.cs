@@ -43,11 +43,21 @@ namespace OneLine.Core.Editor.Tools
             }
 
             EditorView.SetCursor(CursorIcon, Color.white, new Vector2(CURSOR_SIZE, CURSOR_SIZE));
+
+            // As with the remove tool, curve colliders are on only while this tool is active.
+            foreach (var curve in FindObjectsOfType<OneLineCurve>())
+            {
+                curve.GetComponentInChildren<OneLineEditorCurveRenderer>().LineCollider.enabled = true;
+            }
         }
 
         public override void OnToolBecameInactive()
         {
             base.OnToolBecameInactive();
+            foreach (var curve in FindObjectsOfType<OneLineCurve>())
+            {
+                curve.GetComponentInChildren<OneLineEditorCurveRenderer>().LineCollider.enabled = false;
+            }
         }
 
         public override void OnMouseInputMove(Vector3 input)
