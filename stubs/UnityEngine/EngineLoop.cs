@@ -433,14 +433,22 @@ namespace UnityEngine
         // ---- the frame ----
         static IEnumerable<MonoBehaviour> Running() => behaviours.ToArray().Where(b => !b.destroyed && b.awoken && b.isActiveAndEnabled && IsLive(b.gameObject));
 
+        static void RunStarts()
+        {
+            foreach (var b in Running()) if (!b.started) { b.started = true; Call(b, "Start"); }
+        }
+
         /// <summary>Runs one frame: input, FixedUpdate, Start, Update, Invoke, coroutines, LateUpdate, end of frame, destroys, scene load.</summary>
         public static void Frame()
         {
             Time.Advance(FrameStep);
-            DispatchPointer();
             fixedTime += Time.deltaTime;
             while (fixedTime >= Time.fixedDeltaTime) { fixedTime -= Time.fixedDeltaTime; foreach (var b in Running()) Call(b, "FixedUpdate"); }
-            foreach (var b in Running()) if (!b.started) { b.started = true; Call(b, "Start"); }
+            // Input reaches the scripts as the event system's Update would: after every Start, and
+            // what it makes starts before its first Update.
+            RunStarts();
+            DispatchPointer();
+            RunStarts();
             foreach (var b in Running()) if (b.started) Call(b, "Update");
             RunScheduled();
             ResumeCoroutines(false);
