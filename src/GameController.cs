@@ -71,25 +71,26 @@ public class GameController : MonoBehaviour
 
         if (BossLevel && !PlayerPrefs.HasKey("BossTutorialShown"))
         {
-            Transform Panel = Canvas.Find("PanelTutBossLevel");
+            Transform Panel = OpenTutorial("PanelTutBossLevel", "This is a *Boss level*. Form multiple words to clear the Boss Pic!");
             WordsInLevel[0].NextButton.transform.SetParent(Panel);
             WordsInLevel[0].PreviousButton.transform.SetParent(Panel);
             SelectedHexagon.transform.SetParent(Panel);
-            OpenTutorial(Panel, "This is a *Boss level*. Form multiple words to clear the Boss Pic!");
         }
         else if (SelectedFallWord.Word.Letters.Count > SelectedFallWord.Word.NameLength && !PlayerPrefs.HasKey("IncorrectLetters"))
         {
-            Transform Panel = Canvas.Find("PanelTutIncorrectLettres");
+            Transform Panel = OpenTutorial("PanelTutIncorrectLettres", "Number of boxes is equal to word length. The circle can have *more letters*.");
             Canvas.Find("Keyboard/HintWord").SetParent(Panel);
-            OpenTutorial(Panel, "Number of boxes is equal to word length. The circle can have *more letters*.");
         }
     }
 
-    void OpenTutorial(Transform Panel, string Text)
+    /// <summary>Opens a tutorial panel over the paused level; what it shows is moved in after.</summary>
+    Transform OpenTutorial(string Name, string Text)
     {
+        Transform Panel = Canvas.Find(Name);
         IsGameOver = true;
         Panel.gameObject.SetActive(true);
         Panel.GetComponent<TutorialScreen>().AnimatePopupText(Text);
+        return Panel;
     }
 
     /// <summary>
@@ -171,9 +172,18 @@ public class GameController : MonoBehaviour
         return W.Name.Select(c => c.ToString()).ToArray();
     }
 
-    /// <summary>Steps a boss level to its next (1) or previous (-1) word not yet solved.</summary>
+    /// <summary>
+    /// Steps a boss level to its next (1) or previous (-1) word not yet solved. Once the boss
+    /// tutorial has pointed at the next button, this ends it and puts its borrowed parts back.
+    /// </summary>
     public void SwitchWord(int Step)
     {
+        Transform Panel = Canvas.Find("PanelTutBossLevel");
+        if (Panel.gameObject.activeSelf && Panel.Find("ButtonSkip/Text").GetComponent<Text>().text == "SKIP")
+        {
+            Panel.GetComponent<TutorialScreen>().ButtonSkip();
+            Panel.GetComponent<TutorialScreen>().EndBossLevelTut();
+        }
         int Index = WordsInLevel.IndexOf(SelectedFallWord);
         for (int i = 1; i < WordsInLevel.Count; i++)
         {
@@ -535,7 +545,7 @@ public class GameController : MonoBehaviour
             TutorialScreen Screen = Canvas.Find("PanelTutHowToPlay").GetComponent<TutorialScreen>();
             Screen.gameObject.SetActive(true);
             Screen.AnimateHand(SelectedHexagon);
-            Screen.AnimatePopupText("*Swipe* the letters to form word.");
+            Screen.AnimatePopupText("Swipe the *letters* to form word.");
         }
         else if (!PlayerPrefs.HasKey("HintShuffle") && !SolvedWords.Contains(SelectedFallWord))
         {
