@@ -89,7 +89,7 @@ public class PackWordLevelTests
             "scene", DataWith("\"HintShuffle\": {\"int\": 1}"));
         string output = run.Output.Replace("\r", "");
         Assert.Contains("PanelTutHowToPlay\n  Hand <", output);
-        Assert.Equal(2, output.Split("no object: Canvas/PanelTutHowToPlay").Length - 1);
+        Assert.Equal(2, output.Split("inactive: Canvas/PanelTutHowToPlay").Length - 1);
         Assert.Contains("\"TapTutorial\": {\n    \"int\": 1", run.Prefs.Replace("\r", ""));
     }
 
