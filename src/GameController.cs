@@ -106,7 +106,7 @@ public class GameController : MonoBehaviour
         }
         if (ConstVariables.IsDailyCalenderLevel)
         {
-            PictureFolder = Application.persistentDataPath + "/Daily/" + ConstVariables.DailyCalendarCurrentLevel;
+            PictureFolder = Application.persistentDataPath + "/Daily/" + DailyLevelManager.LevelNumber;
             return File.ReadAllText(Directory.GetFiles(PictureFolder, "*.txt")[0]);
         }
         string Pack = ConstVariables.SelectedChapterName;
@@ -396,14 +396,24 @@ public class GameController : MonoBehaviour
         {
             PlayerPrefs.SetInt("BossCrownChestCounter", PlayerPrefs.GetInt("BossCrownChestCounter") + 1);
         }
-        if (!UsedHelp)
+        if (!UsedHelp && ConstVariables.UseGeniusChest)
         {
             PlayerPrefs.SetInt("GeniusStarCounter", PlayerPrefs.GetInt("GeniusStarCounter") + 1);
         }
-        if (string.IsNullOrEmpty(MapPath) && !ConstVariables.IsDailyCalenderLevel)
+        if (ConstVariables.IsDailyCalenderLevel)
+        {
+            DailyLevelManager.CompleteToday();
+        }
+        else if (string.IsNullOrEmpty(MapPath))
         {
             string Pack = ConstVariables.SelectedChapterName;
             PlayerPrefs.SetInt(Pack + "CurrentLevel", LevelNumber + 1);
+            // Finishing the INTRO pack unlocks the other packs and the daily calendar at home.
+            if (Pack == "INTRO" && !HasLevel(Pack, LevelNumber + 1))
+            {
+                PlayerPrefs.SetInt("IntroPackCleared", 1);
+                ConstVariables.IsIntroPackFinished = true;
+            }
             // Downloaded pictures of cleared levels are removed.
             GameObject Firebase = GameObject.Find("FirebaseController");
             if (Firebase != null && Resources.Load<TextAsset>("Maps/" + Pack + "/" + LevelNumber) == null)
@@ -423,17 +433,30 @@ public class GameController : MonoBehaviour
             SceneManager.LoadScene("MapList");
             return;
         }
-        string Pack = ConstVariables.SelectedChapterName;
-        int Next = LevelNumber + 1;
-        bool HasNext = !ConstVariables.IsDailyCalenderLevel && (Resources.Load<TextAsset>("Maps/" + Pack + "/" + Next) != null
-            || File.Exists(ConstVariables.PackStoragePath + Pack + "/Maps/" + Next + ".txt"));
+        bool HasNext = !ConstVariables.IsDailyCalenderLevel && HasLevel(ConstVariables.SelectedChapterName, LevelNumber + 1);
         SceneManager.LoadScene(HasNext ? "scene" : "home");
+    }
+
+    static bool HasLevel(string Pack, int Level)
+    {
+        return Resources.Load<TextAsset>("Maps/" + Pack + "/" + Level) != null
+            || File.Exists(ConstVariables.PackStoragePath + Pack + "/Maps/" + Level + ".txt");
     }
 
     /// <summary>The level's lives are used up: one of the player's lives goes.</summary>
     void LevelFailed()
     {
         IsGameOver = true;
+        // Losing a life from full starts the refill clock that TimeDisplay runs.
+        if (ConstVariables.Lifes >= ConstVariables.CapOfLife)
+        {
+            PPKeys.SaveString("DateOfExit", DateTime.Now.ToString());
+            TimeDisplay Clock = FindObjectOfType<TimeDisplay>();
+            if (Clock != null)
+            {
+                Clock.lostLifeTimeStamp = DateTime.Now;
+            }
+        }
         ConstVariables.Lifes = Mathf.Max(ConstVariables.Lifes - 1, 0);
         if (ConstVariables.Lifes <= 0)
         {

@@ -62,6 +62,12 @@ public class HomeScreenController : MonoBehaviour
         // The instance is set in Awake, so other scripts can reach it from their Start methods. A
         // second home screen would replace it.
         Instance = this;
+        AdvertiseController.onRewardedAdCompleted += ShowEarnCoinPopup;
+    }
+
+    private void OnDestroy()
+    {
+        AdvertiseController.onRewardedAdCompleted -= ShowEarnCoinPopup;
     }
 
     private void Start()
@@ -572,6 +578,7 @@ public class HomeScreenController : MonoBehaviour
                     "Downloaded pics will be cleared once you clear a Level";
                 PanelDownload.Find("Panel/Description").GetComponent<Text>().text =
                     "Download next levels to play Daily Calendar";
+                SelectedObject = gameObject;
                 PanelDownload.gameObject.SetActive(true);
             }
             else
@@ -867,6 +874,12 @@ public class HomeScreenController : MonoBehaviour
         PanelDownloading.Find("Panel/Progress").GetComponent<Text>().text = "0%";
         PanelDownloading.gameObject.SetActive(true);
         PanelDownload.gameObject.SetActive(false);
+        // SelectedObject opened the prompt: a pack button, or this screen for the daily levels.
+        // It hears DownloadFinished or DownloadFailed.
+        var Pack = SelectedObject.GetComponent<PackButton>();
+        FirebaseController.instance.SetObjectToCallBack(SelectedObject);
+        FirebaseController.instance.SetPackName(Pack != null ? Pack.PackName : "DailyLevels");
+        FirebaseController.instance.DownloadLockedPack(Pack != null ? "DownloadPack" : "DownloadDailyCalendar");
     }
 
     public void ButtonDownloadPackNo()

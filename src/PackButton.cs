@@ -133,6 +133,7 @@ public class PackButton : MonoBehaviour
     public void ButtonLock()
     {
         SoundController.Instance.PlaySound(0);
+        HomeScreenController.SelectedObject = gameObject;
         Transform T = HomeScreenController.Instance.PanelDownload;
         T.Find("Panel/Title").GetComponent<Text>().text = ("Download");
         T.Find("Panel/Detail").GetComponent<Text>().text = ("Downloaded pics will be cleared once you clear a Level");

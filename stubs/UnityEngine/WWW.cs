@@ -31,5 +31,8 @@ namespace UnityEngine
         }
 
         public void Dispose() { }
+
+        /// <summary>URL-encodes a string, spaces as '+', as Unity's WWW.EscapeURL does.</summary>
+        public static string EscapeURL(string s) => System.Net.WebUtility.UrlEncode(s);
     }
 }
