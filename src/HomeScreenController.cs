@@ -731,7 +731,12 @@ public class HomeScreenController : MonoBehaviour
     }
     private void RemoveAdPurchased()
     {
+        // Ads are gone for good, so the store stops offering their removal.
+        PanelStore.Find("Panel/ButtonNoAds").gameObject.SetActive(false);
+    }
 
+    private void HiTherePurchased()
+    {
     }
 
     public void ButtonCloseShareAndGet()

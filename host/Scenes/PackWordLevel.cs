@@ -97,6 +97,28 @@ public static class PackWordLevelScene
         Button(earnPanel, "ButtonCollect", controller, "ButtonCollectCoins", null, 0, -250);
         earn.gameObject.SetActive(false);
 
+        // Panels that TakeAllScreens shows one by one for its captures.
+        foreach (var name in new[] { "PanelMissedWords", "PanelLevelFailed", "PanelLevelPause", "PanelStore", "PanelNotification", "PanelRateUs", "PanelYourRating",
+            "PanelWatchVideo", "PanelFollowUs", "PanelShareAndGetFreeCoin", "PanelHiTherePop", "BossLevelImage", "PopFreezePowerUnlocked", "PopReversePowerUnlocked" })
+            UI(name, canvas, 0, 0, 800, 800, typeof(Image)).gameObject.SetActive(false);
+        var levelCompleted = UI("PanelLevelCompleted", canvas, 0, 0, 800, 800);
+        var levelCompletedImage = UI("Image", levelCompleted, 0, 0, 800, 600, typeof(Image));
+        Text(levelCompletedImage, "Title");
+        var showMissed = Button(levelCompletedImage, "ButtonShowMissedWords");
+        Text(showMissed.transform, "Text");
+        showMissed.gameObject.SetActive(false);
+        var geniusChest = UI("GeniusChestPanel", levelCompletedImage, 0, -200, 600, 250);
+        Text(geniusChest, "Counter");
+        var open = Button(geniusChest, "ButtonOpen");
+        Text(open.transform, "Text");
+        open.gameObject.SetActive(false);
+        geniusChest.gameObject.SetActive(false);
+        levelCompleted.gameObject.SetActive(false);
+        var chapter = UI("PanelChapterCompleted", canvas, 0, 0, 800, 800, typeof(ChapterCompleted));
+        Image(chapter, "Gift", "Gift").gameObject.SetActive(false);
+        chapter.gameObject.SetActive(false);
+        TutorialPanel(canvas, "PanelTutorial", null, null);
+
         var line = Obj("Line").AddComponent<Line>();
         Obj("Line0", line.transform, typeof(LineRenderer));
 

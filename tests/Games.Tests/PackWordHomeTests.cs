@@ -166,4 +166,17 @@ public class PackWordHomeTests
         EngineLoop.Pause(false);
         Assert.Empty(SimpleNotification.instance.Scheduled);
     }
+
+    [Fact]
+    public void TakeAllScreensStepsThroughTheScreensAndWritesOneFilePerStep()
+    {
+        string data = DataWith(", \"TapTutorial\": {\"int\": 1}, \"HintShuffle\": {\"int\": 1}");
+        PlaySession.Start("SelectGame", data);
+        PlaySession.Run(Enter);
+        TakeAllScreens.instance.StartScreenShots();
+        PlaySession.Run("wait 90");
+        foreach (var name in new[] { "Home_PanelStore", "Home_DailyLevelPanel", "Home_PanelBuyLife", "Scene_WarningPop", "Scene_PanelChapterCompleted_2", "Scene_PanelEarnCoins", "Scene_BossLevel2TutText2" })
+            Assert.True(File.Exists(Path.Combine(data, name + ".png")), name);
+        Assert.Equal(54, Directory.GetFiles(data, "*.png").Length);
+    }
 }
