@@ -22,7 +22,6 @@ public class BranchLinkProperties
 {
     public List<string> tags = new List<string>();
     public string feature = "";
-    public string alias = "";
     public string channel = "";
     public string stage = "";
     public Dictionary<string, string> controlParams = new Dictionary<string, string>();

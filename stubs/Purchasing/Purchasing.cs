@@ -72,7 +72,6 @@ namespace UnityEngine.Purchasing
     {
         public ProductDefinition definition { get; private set; }
         public bool availableToPurchase { get; private set; }
-        public bool hasReceipt { get; private set; }
 
         public Product(ProductDefinition definition, bool availableToPurchase)
         {

@@ -21,18 +21,12 @@ namespace SimpleJSON
 
         public int Count => !exists ? 0 : element.ValueKind == JsonValueKind.Array ? element.GetArrayLength() : element.ValueKind == JsonValueKind.Object ? element.EnumerateObject().Count() : 0;
         public IEnumerable<string> Keys => exists && element.ValueKind == JsonValueKind.Object ? element.EnumerateObject().Select(p => p.Name).ToList() : new List<string>();
-        public IEnumerable<JSONNode> Children =>
-            !exists ? Enumerable.Empty<JSONNode>() :
-            element.ValueKind == JsonValueKind.Array ? element.EnumerateArray().Select(e => new JSONNode(e)).ToList() :
-            element.ValueKind == JsonValueKind.Object ? element.EnumerateObject().Select(p => new JSONNode(p.Value)).ToList() : Enumerable.Empty<JSONNode>();
-        public bool IsNull => !exists || element.ValueKind == JsonValueKind.Null;
 
         public string Value =>
             !exists ? "" :
             element.ValueKind == JsonValueKind.String ? element.GetString() :
             element.ValueKind == JsonValueKind.Number || element.ValueKind == JsonValueKind.True || element.ValueKind == JsonValueKind.False ? element.GetRawText().ToLowerInvariant() : "";
         public double AsDouble => double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : 0;
-        public float AsFloat => (float)AsDouble;
         public int AsInt => (int)AsDouble;
         public bool AsBool => bool.TryParse(Value, out bool b) ? b : !string.IsNullOrEmpty(Value) && AsDouble != 0;
 

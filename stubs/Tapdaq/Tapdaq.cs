@@ -28,9 +28,7 @@ namespace Tapdaq
 
     public class TDAdError
     {
-        public int code;
         public string message;
-        public TDAdError(int code, string message) { this.code = code; this.message = message; }
     }
 
     public class TDAdEvent
@@ -38,7 +36,6 @@ namespace Tapdaq
         public string adType;
         public string message;
         public string tag;
-        public TDAdError error;
         public TDAdEvent(string adType, string message, string tag) { this.adType = adType; this.message = message; this.tag = tag; }
     }
 

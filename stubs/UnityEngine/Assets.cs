@@ -23,8 +23,6 @@ namespace UnityEngine
     {
         public int width { get; set; } = 100;
         public int height { get; set; } = 100;
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
     }
     public enum FilterMode { Point, Bilinear, Trilinear }
     public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
@@ -33,15 +31,9 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
         internal Texture2D() { }
         public static Texture2D whiteTexture => new Texture2D(4, 4) { name = "white" };
         public bool LoadImage(byte[] data) => data != null;
-        public void Apply() { }
-        public void SetPixel(int x, int y, Color c) { }
-        public Color GetPixel(int x, int y) => Color.white;
-        public byte[] EncodeToPNG() => new byte[0];
-        public void ReadPixels(Rect source, int x, int y) { }
     }
 
     public class Sprite : Object
@@ -51,8 +43,6 @@ namespace UnityEngine
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100;
         public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
-        public Rect textureRect => rect;
-        public Vector4 border => Vector4.zero;
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
             new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
@@ -80,16 +70,10 @@ namespace UnityEngine
     public class Material : Object
     {
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source?.shader; color = source?.color ?? Color.white; }
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
-        public void SetColor(string property, Color c) { if (property == "_Color") color = c; }
-        public Color GetColor(string property) => color;
-        public void SetFloat(string property, float value) { }
-        public void SetTexture(string property, Texture t) { mainTexture = t; }
     }
-    public class Font : Object { }
 
     public static class Resources
     {
@@ -101,9 +85,6 @@ namespace UnityEngine
         public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         internal static void Reset() { registered.Clear(); loaded.Clear(); }
-
-        /// <summary>Makes an object built in code (a prefab) loadable under a Resources path.</summary>
-        public static void Register(string path, Object asset) => registered[path] = asset;
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
         public static Object Load(string path) => Load(path, typeof(Object));
@@ -167,6 +148,5 @@ namespace UnityEngine
         }
 
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
-        public static void UnloadAsset(Object asset) { }
     }
 }

@@ -17,24 +17,11 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
-        public float fieldOfView = 60;
         public float nearClipPlane = 0.3f, farClipPlane = 1000;
-        public float depth;
-        public int cullingMask = -1;
-        public Color backgroundColor = Color.black;
-        public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
-        public RenderTexture targetTexture;
-        public Rect rect = new Rect(0, 0, 1, 1);
 
         public static Camera main => EngineLoop.AllObjects(false).Where(g => g.CompareTag("MainCamera")).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
-        public static Camera current => main;
-        public static Camera[] allCameras => EngineLoop.AllObjects(false).SelectMany(g => g.GetComponents<Camera>()).ToArray();
         public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
-        public Rect pixelRect => new Rect(0, 0, Screen.width, Screen.height);
 
         float UnitsPerPixel => orthographicSize * 2 / Screen.height;
 
@@ -48,34 +35,15 @@ namespace UnityEngine
             var c = transform.position;
             return new Vector3((w.x - c.x) / UnitsPerPixel + Screen.width / 2f, (w.y - c.y) / UnitsPerPixel + Screen.height / 2f, w.z - c.z);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 v) => ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z));
-        public Vector3 WorldToViewportPoint(Vector3 w) { var s = WorldToScreenPoint(w); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
         public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
-        public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
         public Ray ScreenPointToRay(Vector3 p) { var w = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)); return new Ray(w, transform.forward); }
-        public Ray ViewportPointToRay(Vector3 v) => ScreenPointToRay(ViewportToScreenPoint(v));
-        public void Render() { }
-    }
-
-    public class RenderTexture : Texture
-    {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-        public static RenderTexture active { get; set; }
     }
 
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
         public Material material { get; set; }
-        public Material sharedMaterial { get => material; set => material = value; }
-        public Material[] materials { get; set; } = new Material[0];
-        public Material[] sharedMaterials { get => materials; set => materials = value; }
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
-        public int sortingOrder { get; set; }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
-        public Bounds bounds => new Bounds(transform.position, Vector3.Scale(LocalSize, transform.lossyScale));
-        internal virtual Vector3 LocalSize => Vector3.one;
     }
 
     public enum SpriteDrawMode { Simple, Sliced, Tiled }
@@ -83,12 +51,8 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public SpriteDrawMode drawMode { get; set; }
         public Vector2 size { get; set; } = Vector2.one;
-        internal override Vector3 LocalSize => drawMode != SpriteDrawMode.Simple ? (Vector3)size : sprite != null ? sprite.bounds.size : Vector3.zero;
     }
 
     [Serializable]

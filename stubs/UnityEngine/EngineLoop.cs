@@ -42,7 +42,6 @@ namespace UnityEngine
 
         // ---- scenes ----
         public static void RegisterScene(string name, Action build) => scenes.Add((name, build));
-        public static IReadOnlyList<string> SceneNames => scenes.Select(s => s.name).ToList();
         internal static string SceneName(int index) => index >= 0 && index < scenes.Count ? scenes[index].name : "";
         internal static int SceneIndex(string name) => scenes.FindIndex(s => s.name == name);
 
@@ -112,7 +111,6 @@ namespace UnityEngine
 
         /// <summary>The scene's roots, then the persistent (DontDestroyOnLoad) roots.</summary>
         public static IEnumerable<GameObject> Roots() => sceneRoots.Where(r => !r.destroyed).Concat(persistentRoots.Where(r => !r.destroyed));
-        internal static IEnumerable<GameObject> SceneRoots() => sceneRoots.Where(r => !r.destroyed);
 
         internal static bool IsLive(GameObject go) => go != null && !go.destroyed && go.transform.root.gameObject.inScene;
 
@@ -417,7 +415,6 @@ namespace UnityEngine
         internal static void ScheduleInvoke(MonoBehaviour owner, string method, float delay, float repeat) =>
             scheduled.Add(new Scheduled { at = Time.time + delay, repeat = repeat, owner = owner, method = method });
         internal static void CancelInvoke(MonoBehaviour owner, string method) => scheduled.RemoveAll(s => s.owner == owner && (method == null || s.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => scheduled.Any(s => s.owner == owner && (method == null || s.method == method));
 
         static void RunScheduled()
         {

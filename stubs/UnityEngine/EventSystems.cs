@@ -29,9 +29,7 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
         protected EventSystem eventSystem;
         public bool used { get; private set; }
-        public void Use() => used = true;
         public void Reset() => used = false;
-        public GameObject selectedObject { get => eventSystem?.currentSelectedGameObject; set => eventSystem?.SetSelectedGameObject(value); }
     }
 
     public class PointerEventData : BaseEventData
@@ -42,7 +40,6 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
-        public Vector2 scrollDelta { get; set; }
         public int pointerId { get; set; } = -1;
         public InputButton button { get; set; }
         public int clickCount { get; set; }
@@ -53,28 +50,19 @@ namespace UnityEngine.EventSystems
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
         public GameObject rawPointerPress { get; set; }
-        public GameObject lastPress { get; set; }
         public GameObject pointerDrag { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
         public RaycastResult pointerPressRaycast { get; set; }
         public List<GameObject> hovered { get; } = new List<GameObject>();
-        public bool IsPointerMoving() => delta.sqrMagnitude > 0;
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject { get; set; }
         public BaseRaycaster module { get; set; }
-        public float distance { get; set; }
         public int index { get; set; }
-        public int depth { get; set; }
-        public int sortingLayer { get; set; }
-        public int sortingOrder { get; set; }
         public Vector3 worldPosition { get; set; }
-        public Vector3 worldNormal { get; set; }
         public Vector2 screenPosition { get; set; }
-        public bool isValid => gameObject != null;
-        public void Clear() => this = default;
     }
 
     public abstract class UIBehaviour : MonoBehaviour
@@ -90,7 +78,6 @@ namespace UnityEngine.EventSystems
 
     public abstract class BaseRaycaster : UIBehaviour
     {
-        public virtual Camera eventCamera => Camera.main;
     }
     public class PhysicsRaycaster : BaseRaycaster { }
     public class Physics2DRaycaster : PhysicsRaycaster { }
@@ -100,27 +87,12 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
-        public GameObject firstSelectedGameObject;
-        public bool sendNavigationEvents { get; set; } = true;
         public int pixelDragThreshold { get; set; } = 10;
-        public GameObject currentSelectedGameObject { get; private set; }
-        public bool alreadySelecting => false;
 
         protected override void OnEnable() { current = this; }
         protected override void OnDisable() { if (current == this) current = null; }
 
-        public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, null);
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
-        {
-            if (selected == currentSelectedGameObject) return;
-            var data = pointer ?? new BaseEventData(this);
-            if (currentSelectedGameObject != null) ExecuteEvents.Execute(currentSelectedGameObject, data, ExecuteEvents.deselectHandler);
-            currentSelectedGameObject = selected;
-            if (selected != null) ExecuteEvents.Execute(selected, data, ExecuteEvents.selectHandler);
-        }
 
-        public bool IsPointerOverGameObject() => EngineLoop.RaycastPointer(Input.mousePosition).Count > 0;
-        public bool IsPointerOverGameObject(int pointerId) => IsPointerOverGameObject();
 
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {

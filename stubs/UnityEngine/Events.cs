@@ -9,8 +9,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     public enum UnityEventCallState { Off, EditorAndRuntime, RuntimeOnly }
 
@@ -25,10 +23,6 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string method, object argument = null) =>
             persistent.Add(new Persistent { target = target, method = method, argument = argument, hasArgument = argument != null });
 
-        public int GetPersistentEventCount() => persistent.Count;
-        public string GetPersistentMethodName(int index) => persistent[index].method;
-        public Object GetPersistentTarget(int index) => persistent[index].target;
-        public void SetPersistentListenerState(int index, UnityEventCallState state) { }
 
         public void RemoveAllListeners() => runtime.Clear();
 
@@ -76,7 +70,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => runtime.Add(call);
-        public void RemoveListener(UnityAction call) => runtime.Remove(call);
         public void Invoke() => InvokeAll(new object[0]);
     }
 
@@ -84,23 +77,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => runtime.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => runtime.Remove(call);
         public void Invoke(T0 arg0) => InvokeAll(new object[] { arg0 });
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => runtime.Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => runtime.Remove(call);
-        public void Invoke(T0 arg0, T1 arg1) => InvokeAll(new object[] { arg0, arg1 });
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) => runtime.Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2> call) => runtime.Remove(call);
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) => InvokeAll(new object[] { arg0, arg1, arg2 });
     }
 }

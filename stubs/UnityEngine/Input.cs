@@ -4,14 +4,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
-    }
 
     public static class Input
     {
@@ -19,30 +11,13 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static Vector3 mousePosition { get; private set; }
         public static Vector2 mouseScrollDelta { get; internal set; }
-        public static bool touchSupported => false;
         public static bool multiTouchEnabled { get; set; }
-        public static int touchCount => 0;
-        public static Touch[] touches => new Touch[0];
-        public static Touch GetTouch(int index) => throw new System.ArgumentException("Index out of bounds.");
-        public static bool mousePresent => true;
-        public static Vector3 acceleration => Vector3.zero;
 
         public static bool GetMouseButton(int button) => held[button];
         public static bool GetMouseButtonDown(int button) => down[button];
         public static bool GetMouseButtonUp(int button) => up[button];
         public static bool GetKey(KeyCode key) => keysDown.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static bool GetKey(string name) => System.Enum.TryParse(name, true, out KeyCode k) && GetKey(k);
-        public static bool GetKeyDown(string name) => System.Enum.TryParse(name, true, out KeyCode k) && GetKeyDown(k);
-        public static bool GetKeyUp(string name) => false;
-        public static bool GetButton(string name) => false;
-        public static bool GetButtonDown(string name) => false;
-        public static bool GetButtonUp(string name) => false;
-        public static float GetAxis(string name) => 0;
-        public static float GetAxisRaw(string name) => 0;
-        public static bool anyKey => keysDown.Count > 0 || held[0];
-        public static bool anyKeyDown => keysDown.Count > 0 || down[0];
 
         internal static void Reset() { for (int i = 0; i < 3; i++) held[i] = down[i] = up[i] = false; keysDown.Clear(); mousePosition = Vector3.zero; }
         internal static void SetMouse(Vector2 position) => mousePosition = new Vector3(position.x, position.y, 0);

@@ -10,8 +10,6 @@ namespace UnityEngine
     {
         public Vector2 offset { get; set; }
         public bool isTrigger { get; set; }
-        public bool usedByComposite { get; set; }
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         public bool OverlapPoint(Vector2 point)
         {
             Vector2 local = (Vector2)transform.InverseTransformPoint(point) - offset;
@@ -36,7 +34,6 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
-        public float edgeRadius { get; set; }
         internal override Rect LocalRect => new Rect(-size / 2, size);
         internal override bool ContainsLocal(Vector2 p) => Math.Abs(p.x) <= size.x / 2 && Math.Abs(p.y) <= size.y / 2;
     }
@@ -52,11 +49,7 @@ namespace UnityEngine
     {
         List<Vector2[]> paths = new List<Vector2[]> { new Vector2[0] };
         public int pathCount { get => paths.Count; set { while (paths.Count < value) paths.Add(new Vector2[0]); if (paths.Count > value) paths.RemoveRange(value, paths.Count - value); } }
-        public Vector2[] points { get => paths[0]; set => paths[0] = value; }
         public void SetPath(int index, Vector2[] path) { pathCount = Math.Max(pathCount, index + 1); paths[index] = path; }
-        public void SetPath(int index, List<Vector2> path) => SetPath(index, path.ToArray());
-        public Vector2[] GetPath(int index) => paths[index];
-        public int GetTotalPointCount() => paths.Sum(p => p.Length);
         internal override Rect LocalRect
         {
             get
@@ -80,28 +73,12 @@ namespace UnityEngine
 
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
-    public class Rigidbody2D : Component
-    {
-        public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
-        public float gravityScale { get; set; } = 1;
-        public bool isKinematic { get; set; }
-        public RigidbodyType2D bodyType { get; set; }
-        public bool simulated { get; set; } = true;
-        public float mass { get; set; } = 1;
-        public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        public void MovePosition(Vector2 p) => position = p;
-        public void AddForce(Vector2 force) => velocity += force / mass;
-    }
-
     public struct RaycastHit2D
     {
         public Collider2D collider { get; set; }
         public Vector2 point { get; set; }
         public float distance { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
@@ -120,17 +97,12 @@ namespace UnityEngine
                 .OrderBy(p => p.c.transform.position.z).ThenByDescending(p => p.i).Select(p => p.c).ToList();
 
         public static Collider2D OverlapPoint(Vector2 point) => HitsAt(point).FirstOrDefault();
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask) => HitsAt(point, layerMask).FirstOrDefault();
-        public static Collider2D[] OverlapPointAll(Vector2 point) => HitsAt(point).ToArray();
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask) => HitsAt(point, layerMask).ToArray();
-        public static Collider2D OverlapCircle(Vector2 point, float radius) => OverlapCircleAll(point, radius).FirstOrDefault();
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) =>
             Colliders(DefaultRaycastLayers).Where(c => Vector2.Distance(c.bounds.ClosestPoint(point), point) <= radius).ToArray();
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity);
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => RaycastAll(origin, direction, distance, layerMask).FirstOrDefault();
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => RaycastAll(origin, direction, float.PositiveInfinity);
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask = DefaultRaycastLayers)
         {
             // Marches along the ray in small steps; a zero direction is a point test.
@@ -143,18 +115,15 @@ namespace UnityEngine
                     if (seen.Add(c)) hits.Add(new RaycastHit2D { collider = c, point = origin + dir * d, distance = d });
             return hits.ToArray();
         }
-        public static RaycastHit2D GetRayIntersection(Ray ray) => GetRayIntersection(ray, float.PositiveInfinity);
         public static RaycastHit2D GetRayIntersection(Ray ray, float distance, int layerMask = DefaultRaycastLayers)
         {
             var c = HitsAt(ray.origin, layerMask).FirstOrDefault();
             return c == null ? default : new RaycastHit2D { collider = c, point = ray.origin };
         }
-        public static RaycastHit2D[] GetRayIntersectionAll(Ray ray) => HitsAt(ray.origin).Select(c => new RaycastHit2D { collider = c, point = ray.origin }).ToArray();
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
 }

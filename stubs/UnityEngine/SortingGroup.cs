@@ -3,7 +3,6 @@ namespace UnityEngine.Rendering
 {
     public class SortingGroup : Behaviour
     {
-        public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
     }
 }

@@ -14,7 +14,6 @@ public class iTween : MonoBehaviour
     object from, to;
     float time, delay, elapsed;
     EaseType ease = EaseType.easeOutQuart;
-    bool started;
 
     public static Hashtable Hash(params object[] args)
     {
@@ -34,11 +33,6 @@ public class iTween : MonoBehaviour
     public static void ScaleTo(GameObject target, Vector3 scale, float time)
     {
         Launch(target, "scaleto", Hash("scale", scale, "time", time));
-    }
-
-    public static void ScaleTo(GameObject target, Hashtable args)
-    {
-        Launch(target, "scaleto", args);
     }
 
     public static void ScaleFrom(GameObject target, Vector3 scale, float time)
