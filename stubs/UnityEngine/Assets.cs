@@ -87,7 +87,6 @@ namespace UnityEngine
         internal static void Reset() { registered.Clear(); loaded.Clear(); }
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type type)
         {
             if (registered.TryGetValue(path, out var r) && type.IsInstanceOfType(r)) return r;

@@ -75,13 +75,7 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => m_Parent != null ? Vector3.Scale(m_Parent.lossyScale, m_LocalScale) : m_LocalScale;
 
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = FromTo(Vector3.up, value); }
         public Vector3 forward => rotation * Vector3.forward;
-        static Quaternion FromTo(Vector3 from, Vector3 to)
-        {
-            float angle = Mathf.Atan2(to.y, to.x) - Mathf.Atan2(from.y, from.x);
-            return Quaternion.Euler(0, 0, angle * Mathf.Rad2Deg);
-        }
 
         public Vector3 TransformPoint(Vector3 p)
         {

@@ -169,17 +169,6 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
-        [SerializeField] float m_Value;
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1;
-        public bool wholeNumbers { get; set; }
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float value
-        {
-            get => m_Value;
-            set { float v = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue); if (v == m_Value) return; m_Value = v; onValueChanged.Invoke(v); }
-        }
     }
 
     public class InputField : Selectable
