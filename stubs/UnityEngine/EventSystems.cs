@@ -92,8 +92,6 @@ namespace UnityEngine.EventSystems
         protected override void OnEnable() { current = this; }
         protected override void OnDisable() { if (current == this) current = null; }
 
-
-
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();

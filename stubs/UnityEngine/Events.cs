@@ -23,7 +23,6 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string method, object argument = null) =>
             persistent.Add(new Persistent { target = target, method = method, argument = argument, hasArgument = argument != null });
 
-
         public void RemoveAllListeners() => runtime.Clear();
 
         internal UnityEventBase CloneFor(Dictionary<Object, Object> map)
