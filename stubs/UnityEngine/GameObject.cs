@@ -114,8 +114,6 @@ namespace UnityEngine
         }
     }
 
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
-
     public class Component : Object
     {
         [NonSerialized] internal GameObject m_GameObject;

@@ -54,9 +54,6 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object => EngineLoop.FindObjects(typeof(T), false).Cast<T>().ToArray();
     }
 
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-
     /// <summary>How Instantiate copies one object's fields into its clone, as Unity's serializer would.</summary>
     internal static class CloneCopier
     {

@@ -71,8 +71,6 @@ namespace UnityEngine
         }
     }
 
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-
     public struct RaycastHit2D
     {
         public Collider2D collider { get; set; }
