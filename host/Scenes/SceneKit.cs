@@ -62,7 +62,7 @@ public static class SceneKit
     /// <summary>A screen-space overlay canvas covering the 1080x1920 screen (its position is the screen's centre).</summary>
     public static RectTransform Canvas(string name = "Canvas")
     {
-        var rt = UI(name, null, Screen.width / 2f, Screen.height / 2f, Screen.width, Screen.height, typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
+        var rt = UI(name, null, Screen.width / 2f, Screen.height / 2f, Screen.width, Screen.height, typeof(Canvas));
         return rt;
     }
 

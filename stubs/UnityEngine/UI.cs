@@ -177,14 +177,6 @@ namespace UnityEngine.UI
         }
     }
 
-    public class GraphicRaycaster : BaseRaycaster
-    {
-    }
-
-    public class CanvasScaler : UIBehaviour
-    {
-    }
-
     public interface ILayoutElement
     {
         void CalculateLayoutInputHorizontal();
