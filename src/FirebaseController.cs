@@ -122,14 +122,13 @@ public class FirebaseController : MonoBehaviour
             if (string.IsNullOrEmpty(W.error))
             {
                 File.WriteAllBytes(Application.persistentDataPath + "/DailyData.zip", W.bytes);
-                // The archive is expected to unpack into a top folder named after the pack.
+                // The archive is expected to unpack into a top folder named after the pack, holding
+                // one folder a level: "DailyLevels/5/" ends as "Daily/5/".
                 ZipUtil.Unzip(Application.persistentDataPath + "/DailyData.zip", Application.persistentDataPath);
                 string[] Dirs = Directory.GetDirectories(string.Format("{0}/{1}", Application.persistentDataPath, Packname));
                 foreach(string D in Dirs)
                 {
-                    // Directory.Move throws if "Daily" already exists, so that folder must be gone
-                    // before a daily download.
-                    Directory.Move(D, string.Format("{0}/{1}", Application.persistentDataPath, "Daily"));
+                    Directory.Move(D, string.Format("{0}/{1}/{2}", Application.persistentDataPath, "Daily", Path.GetFileName(D)));
                 }
                 yield return new WaitForSeconds(1);
                 File.Delete(Application.persistentDataPath + "/DailyData.zip");

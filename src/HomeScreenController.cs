@@ -123,6 +123,7 @@ public class HomeScreenController : MonoBehaviour
         Invoke("DeleteUsedLevelsForDailyCalendar", 3f);
         // Pack buttons are built here. LockPacks and ButtonInstantPlay look them up later.
         PackScreenGenerator.instance.GeneratePacks();
+        CheckPackJSONUpdate();
 
         // Both the saved key and ConstVariables.IsIntroPackFinished must be true. The packs
         // generated just above must exist before LockPacks runs.

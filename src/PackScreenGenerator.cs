@@ -358,6 +358,8 @@ public class PackScreenGenerator : MonoBehaviour
     }
     public void UpdateJSONFromFireBase()
     {
+        // Pack titles are drawn as text, so only the icons are fetched with the list.
+        FirebaseController.instance.DownloadPackJSON(false);
     }
 
     /// <summary>

@@ -21,8 +21,9 @@ public static class PackWordHomeScene
         Obj("LanguageManager").AddComponent<LanguageManager>();
         Obj("DailyLevelManager").AddComponent<DailyLevelManager>();
         Obj("TimeDisplay").AddComponent<TimeDisplay>();
-        Obj("TakeAllScreens").AddComponent<TakeAllScreens>();
+        var screenShots = Obj("TakeAllScreens").AddComponent<TakeAllScreens>();
         var canvas = Canvas();
+        B(canvas, "ButtonScreenShots", screenShots, "StartScreenShots");
         Text(canvas, "BuildNumber", "", 0, -900);
 
         // Pages, in tab order.
@@ -173,7 +174,7 @@ public static class PackWordHomeScene
         var download = Popup(canvas, "PanelDownload", "Title", "Detail", "Description");
         B(download, "Panel/ButtonYes", home, "ButtonDownloadPackYes");
         B(download, "Panel/ButtonNo", home, "ButtonDownloadPackNo");
-        var downloading = Popup(canvas, "PanelDownloading", "Title", "Progress");
+        var downloading = Popup(canvas, "PanelDownloadingPack", "Title", "Progress");
         var credits = Popup(canvas, "PanelCredits", "Text");
         B(credits, "Panel/ButtonClose", home, "ButtonCreditsClose");
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -67,18 +68,18 @@ public class PackWordHomeTests
     public void ALockedPackDownloadsFromTheStorageFolderAndPlaysAndAFailedDownloadClosesThePrompt()
     {
         string storage = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../PackStorage"));
-        string download = Enter + "click " + Packs + "ANIMALS/ButtonLock\nshow Canvas/PanelDownload/Panel/Description\nclick Canvas/PanelDownload/Panel/ButtonYes\nwait 2\nshow Canvas/PanelDownloading\n";
+        string download = Enter + "click " + Packs + "ANIMALS/ButtonLock\nshow Canvas/PanelDownload/Panel/Description\nclick Canvas/PanelDownload/Panel/ButtonYes\nwait 2\nshow Canvas/PanelDownloadingPack\n";
         var run = Player.Run(download + "show " + Packs + "ANIMALS/Progress\nclick " + Packs + "ANIMALS\nwait 0.5\nshow Canvas/Words", dataDir: DataWith(""), environment: ("FIREBASE_STORAGE_DIR", storage));
         string output = run.Output.Replace("\r", "");
         Assert.Contains("Description \"Download\\nANIMALS\\nPack\"", output);
-        Assert.Contains("inactive: Canvas/PanelDownloading", output);
+        Assert.Contains("inactive: Canvas/PanelDownloadingPack", output);
         Assert.Contains("Progress \"1/2\"", output);
         Assert.Contains("Picture <dog>", output);
         Assert.True(File.Exists(Path.Combine(run.DataDir, "Packs", "ANIMALS", "Maps", "2.txt")));
 
         var failed = Player.Run(download, dataDir: DataWith(""), environment: ("FIREBASE_STORAGE_DIR", Player.NewDataDir()));
         Assert.Contains("Handheld.Vibrate", failed.Output);
-        Assert.Contains("inactive: Canvas/PanelDownloading", failed.Output);
+        Assert.Contains("inactive: Canvas/PanelDownloadingPack", failed.Output);
         Assert.DoesNotContain("PackDownloadedANIMALS", failed.Prefs);
     }
 
@@ -97,6 +98,41 @@ public class PackWordHomeTests
         Assert.Contains("inactive: Canvas/PanelDailyReward", output);
         Assert.Contains("\"Coins\":{\"int\":325}", Prefs(run));
         Assert.Contains("\"DailyLevelNumber\":{\"int\":2}", Prefs(run));
+    }
+
+    [Fact]
+    public void AMissingDailyLevelDownloadsBesideTheUnzippedOnesAndPlays()
+    {
+        string storage = Player.NewDataDir();
+        ServicesTests.Zip(Path.Combine(storage, "DailyLevels.zip"), "DailyLevels/5/map.txt", "MOON|moon|NOOM|1|#000000|0");
+        var run = Player.Run(Enter + "click Canvas/Tabs/Tab5\nwait 0.5\nclick " + Daily + "ButtonPlay\nclick Canvas/PanelDownload/Panel/ButtonYes\nwait 2\nshow Canvas/PanelDownloadingPack\n"
+            + "click " + Daily + "ButtonPlay\nwait 1\nscene\nshow Canvas/Keyboard/Hexagon/Letter4",
+            dataDir: DataWith(", \"DailyCalenderUnlocked\": {\"int\": 1}, \"DailyLevelNumber\": {\"int\": 5}, \"TapTutorial\": {\"int\": 1}, \"HintShuffle\": {\"int\": 1}"), environment: ("FIREBASE_STORAGE_DIR", storage));
+        string output = run.Output.Replace("\r", "");
+        Assert.Contains("inactive: Canvas/PanelDownloadingPack", output);
+        Assert.Contains("> scene\nscene\n", output);
+        Assert.Contains("Letter4\n  Image\n  Text \"M\"", output);
+        Assert.Equal(new[] { "Daily", "PackData", "PlayerPrefs.json" }, Array.ConvertAll(Directory.GetFileSystemEntries(run.DataDir), Path.GetFileName).OrderBy(n => n));
+    }
+
+    [Fact]
+    public void TheHomeDownloadsThePackListOnceWhenItsRemoteVersionIsNew()
+    {
+        string storage = Player.NewDataDir(), data = DataWith(""), remote = Path.Combine(storage, "remote.json");
+        Directory.CreateDirectory(Path.Combine(storage, "PackData", "Icons"));
+        File.WriteAllText(Path.Combine(storage, "PackData", "Icons", "SPORTS.png"), "");
+        string shipped = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "PackJSON.json"));
+        string animals = shipped.Split('\n').First(line => line.Contains("\"ANIMALS\""));
+        File.WriteAllText(Path.Combine(storage, "PackData", "PackJSON.txt"), shipped.Replace(animals, animals + ",\n" + animals.Replace("ANIMALS", "SPORTS")));
+        File.WriteAllText(remote, "{\"PackJSONVersionNumber\": \"1.1\"}");
+        string commands = Enter + "show " + Packs + "SPORTS/Title";
+        var runs = new[] { Player.Run(commands, dataDir: data, environment: ("FIREBASE_STORAGE_DIR", storage)),
+            Player.Run(commands, dataDir: data, environment: new[] { ("FIREBASE_STORAGE_DIR", storage), ("UNITY_REMOTE_SETTINGS", remote) }),
+            Player.Run(commands, dataDir: data, environment: new[] { ("FIREBASE_STORAGE_DIR", storage), ("UNITY_REMOTE_SETTINGS", remote) }) };
+        Assert.Contains("no object: " + Packs + "SPORTS", runs[0].Output);
+        Assert.Contains("Title \"SPORTS\"", runs[1].Output);
+        Assert.Contains("\"PackJSONVersionNumber\":{\"string\":\"1.1\"}", Prefs(runs[1]));
+        Assert.Equal(new[] { false, true, false }, Array.ConvertAll(runs, r => r.Output.Contains("PackData/PackJSON.txt")));
     }
 
     [Fact]
@@ -173,7 +209,7 @@ public class PackWordHomeTests
         string data = DataWith(", \"TapTutorial\": {\"int\": 1}, \"HintShuffle\": {\"int\": 1}");
         PlaySession.Start("SelectGame", data);
         PlaySession.Run(Enter);
-        TakeAllScreens.instance.StartScreenShots();
+        PlaySession.Run("click Canvas/ButtonScreenShots");
         PlaySession.Run("wait 90");
         foreach (var name in new[] { "Home_PanelStore", "Home_DailyLevelPanel", "Home_PanelBuyLife", "Scene_WarningPop", "Scene_PanelChapterCompleted_2", "Scene_PanelEarnCoins", "Scene_BossLevel2TutText2" })
             Assert.True(File.Exists(Path.Combine(data, name + ".png")), name);

@@ -102,7 +102,7 @@ public class ServicesTests
         Assert.Contains("GameAnalytics design event: Opened", Log);
     }
 
-    static void Zip(string zip, string entry, string text)
+    internal static void Zip(string zip, string entry, string text)
     {
         using var archive = ZipFile.Open(zip, ZipArchiveMode.Create);
         using var writer = new StreamWriter(archive.CreateEntry(entry).Open());
@@ -110,14 +110,13 @@ public class ServicesTests
     }
 
     [Fact]
-    public void PacksAndTheDailyCalendarDownloadFromTheStorageFolder()
+    public void PacksDownloadFromTheStorageFolder()
     {
         string storage = Player.NewDataDir();
         Environment.SetEnvironmentVariable("FIREBASE_STORAGE_DIR", storage);
         try
         {
             Zip(Path.Combine(storage, "Animals.zip"), "Animals/Maps/1.txt", "level one");
-            Zip(Path.Combine(storage, "Daily12.zip"), "Daily12/Levels/1.txt", "day one");
             Directory.CreateDirectory(Path.Combine(storage, "PackData"));
             File.WriteAllText(Path.Combine(storage, "PackData/PackJSON.txt"), "{\"Packs\":[]}");
             PlaySession.Start();
@@ -127,7 +126,7 @@ public class ServicesTests
             Assert.True(System.Threading.SpinWait.SpinUntil(() => storageField.GetValue(firebase) != null, 5000));
             var inbox = NewInbox();
             firebase.SetObjectToCallBack(inbox.gameObject);
-            foreach (var (pack, job) in new[] { ("Animals", "DownloadPack"), ("Plants", "DownloadPack"), ("Daily12", "DownloadDailyCalendar") })
+            foreach (var (pack, job) in new[] { ("Animals", "DownloadPack"), ("Plants", "DownloadPack") })
             {
                 firebase.SetPackName(pack);
                 firebase.DownloadLockedPack(job);
@@ -137,11 +136,10 @@ public class ServicesTests
             firebase.DownloadPackJSON(false);
             PlaySession.Run("wait 0.1");
 
-            Assert.Equal(new[] { "DownloadFinished", "DownloadFailed", "DownloadFinished" }, inbox.Got);
+            Assert.Equal(new[] { "DownloadFinished", "DownloadFailed" }, inbox.Got);
             Assert.Equal("level one", File.ReadAllText(SDKIDs.PackStoragePath + "Animals/Maps/1.txt"));
             Assert.Equal(1, PlayerPrefs.GetInt("PackDownloadedAnimals"));
             Assert.False(PlayerPrefs.HasKey("PackDownloadedPlants"));
-            Assert.Equal("day one", File.ReadAllText(Path.Combine(Application.persistentDataPath, "Daily/1.txt")));
             Assert.Equal(new[] { "{\"Packs\":[]}" }, generator.Got);
         }
         finally { Environment.SetEnvironmentVariable("FIREBASE_STORAGE_DIR", null); }
