@@ -89,6 +89,10 @@ public static class Program
             case "scene":
                 Console.WriteLine(SceneManager.GetActiveScene().name);
                 break;
+            case "pause":
+            case "resume":
+                EngineLoop.Pause(cmd == "pause");
+                break;
             default:
                 Console.WriteLine("unknown command: " + cmd);
                 break;

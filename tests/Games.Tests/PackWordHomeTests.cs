@@ -196,10 +196,10 @@ public class PackWordHomeTests
         PlaySession.Start("home", DataWith(", \"GlobleLifes\": {\"int\": 2}, \"DateOfExit\": {\"string\": \"" + DateTime.Now.AddMinutes(-45) + "\"}"));
         PlaySession.Run("wait 0.5");
         Assert.Equal(4, ConstVariables.Lifes);
-        EngineLoop.Pause(true);
+        PlaySession.Run("pause");
         Assert.Single(SimpleNotification.instance.Scheduled);
         Assert.InRange(SimpleNotification.instance.Scheduled[0], 20 * 60 - 5 * 60 - 5, 20 * 60 - 5 * 60 + 5);
-        EngineLoop.Pause(false);
+        PlaySession.Run("resume");
         Assert.Empty(SimpleNotification.instance.Scheduled);
     }
 
