@@ -1,6 +1,7 @@
-// Stand-in for the UI Extensions' HorizontalScrollSnap: pages side by side under the content,
-// one page shown at a time. SlideScroll(page) (1-based) moves the content to that page and reports
-// the scroll as a 0 to 1 fraction through onValueChanged, as the scroll rect would.
+// Stand-in for the UI Extensions' HorizontalScrollSnap: pages side by side across the content,
+// the first at its left edge, one page shown at a time. SlideScroll(page) (1-based) moves the
+// content so that page is centred, and reports the scroll as a 0 to 1 fraction through
+// onValueChanged, as the scroll rect would.
 namespace UnityEngine.UI
 {
     public class HorizontalScrollSnap : MonoBehaviour
@@ -14,7 +15,7 @@ namespace UnityEngine.UI
         public void SlideScroll(int page)
         {
             CurrentPage = page - 1;
-            _screensContainer.anchoredPosition = new Vector2(-CurrentPage * PageWidth, _screensContainer.anchoredPosition.y);
+            _screensContainer.anchoredPosition = new Vector2(_screensContainer.rect.width / 2 - (CurrentPage + 0.5f) * PageWidth, _screensContainer.anchoredPosition.y);
             int pages = _screensContainer.childCount;
             onValueChanged.Invoke(pages > 1 ? CurrentPage / (float)(pages - 1) : 0);
         }

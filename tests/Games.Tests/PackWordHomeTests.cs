@@ -40,14 +40,16 @@ public class PackWordHomeTests
     public void TabsScrollToTheirScreensAndPlayOpensThePacks()
     {
         PlaySession.Start("home", DataWith(", \"DailyCalenderUnlocked\": {\"int\": 1}"));
-        var snap = GameObject.Find("Screens").GetComponent<HorizontalScrollSnap>();
-        foreach (var (tab, page) in new[] { (1, 0), (2, 1), (3, 2), (5, 4) })
+        // The page under the screen centre.
+        string Centre() => Program.Find("Canvas/Screens/Content").transform.Cast<RectTransform>()
+            .Single(page => RectTransformUtility.RectangleContainsScreenPoint(page, new Vector2(540, 960), null)).name;
+        foreach (var (tab, page) in new[] { (1, "PanelStore"), (2, "PanelBoosters"), (3, "Home"), (4, "PanelPack"), (5, "DailyLevelPanel") })
         {
             PlaySession.Run("click Canvas/Tabs/Tab" + tab + "\nwait 0.5");
-            Assert.Equal(page, snap.CurrentPage);
+            Assert.Equal(page, Centre());
         }
         PlaySession.Run("click Canvas/Tabs/Tab3\nwait 0.5\nclick " + Home + "ButtonPlay\nwait 0.5");
-        Assert.Equal(3, snap.CurrentPage);
+        Assert.Equal("PanelPack", Centre());
         Assert.Equal(4, UnityEngine.Object.FindObjectOfType<TabController>().SelectedTabIndex);
     }
 
