@@ -146,8 +146,10 @@ public static class PackWordLevelScene
         EventSystem();
         var canvas = Canvas();
         var menu = Obj("MenuController", canvas).AddComponent<MenuController>();
-        menu.MapButtonListRT = UI("Maps", canvas, 0, 0, 1000, 1600);
-        var button = UI("MapButton", null, 0, 0, 1000, 150, typeof(Image), typeof(Button), typeof(LevelSelector));
+        menu.MapButtonListRT = UI("Maps", canvas, 0, 0, 0, 1600);
+        var button = UI("MapButton", null, 0, 0, -10, 150, typeof(Image), typeof(Button), typeof(LevelSelector));
+        // Both stretch across the width, as the sizes MenuController gives them are meant for.
+        foreach (var rt in new[] { menu.MapButtonListRT, button }) { rt.anchorMin = new Vector2(0, 0.5f); rt.anchorMax = new Vector2(1, 0.5f); }
         var selector = button.GetComponent<LevelSelector>();
         selector.txt = Text(button, "Text");
         button.GetComponent<Button>().onClick.AddPersistentListener(selector, "INPUT_OnClick", null);

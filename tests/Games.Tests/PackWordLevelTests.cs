@@ -96,7 +96,7 @@ public class PackWordLevelTests
     [Fact]
     public void MapListPlaysTheClickedMap()
     {
-        var run = Player.Run("show Canvas/Maps\nclick Canvas/Maps/MapButton(Clone)\nwait 1\nscene\nshow Canvas/Words", "MapList", DataWith(NoTutorials));
+        var run = Player.Run("show Canvas/Maps\ndown 300 950\nup\nwait 1\nscene\nshow Canvas/Words", "MapList", DataWith(NoTutorials));
         Assert.Contains("Text \"Moon\"", run.Output);
         Assert.Contains("Text \"Star\"", run.Output);
         Assert.Matches("> scene\nscene\n> show Canvas/Words\nWords\n  FallWord\\(Clone\\)\n    Picture <(moon|star)>", run.Output.Replace("\r", ""));
