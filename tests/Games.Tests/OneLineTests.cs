@@ -161,12 +161,13 @@ public class OneLineTests
         Near(1, 1, mirrored.Anchors[2]);
         Near(1.156f, 0.104f, mirrored.Anchors[1]);
         Near(1.812f, 0.312f, mirrored.HandlesRight[1]);
-        Near(0.5f, -0.104f, mirrored.HandlesLeft[1]);
+        // Exactly opposite about the point, which stands away from the origin.
+        Assert.True((mirrored.HandlesLeft[1] + mirrored.HandlesRight[1] - 2 * mirrored.Anchors[1]).magnitude < 0.001f);
 
         var aligned = Saved(run, "aligned").Splines.Single();
         Vector3 anchor = aligned.Anchors[1], left = aligned.HandlesLeft[1] - anchor, right = aligned.HandlesRight[1] - anchor;
         Assert.True(Vector3.Dot(left.normalized, right.normalized) < -0.99f);
-        Assert.Equal((mirrored.HandlesLeft[1] - anchor).magnitude, left.magnitude, 1);
+        Assert.Equal((mirrored.HandlesLeft[1] - anchor).magnitude, left.magnitude, 3);
         Assert.NotEqual(mirrored.HandlesRight[1], aligned.HandlesRight[1]);
 
         var broken = Saved(run, "broken").Splines.Single();

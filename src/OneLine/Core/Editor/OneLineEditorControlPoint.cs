@@ -146,12 +146,12 @@ namespace OneLine.Core.Editor
 		{
 			// Measured when the left handle starts moving, so later frames of the same drag reuse
 			// one fixed length for the right handle.
-			RightDistance = Vector3.Distance(m_HandleRight.GetComponent<RectTransform>().anchoredPosition, this.transform.position);
+			RightDistance = m_HandleRight.GetComponent<RectTransform>().anchoredPosition.magnitude;
 		}
 		
 		private void OnHandleRightDragStart(OneLineEditorDraggablePoint point , Vector3 position)
 		{
-			LeftDistance = Vector3.Distance(m_HandleLeft.GetComponent<RectTransform>().anchoredPosition, this.transform.position);
+			LeftDistance = m_HandleLeft.GetComponent<RectTransform>().anchoredPosition.magnitude;
 		}
 		
 		/// <summary>
@@ -160,7 +160,7 @@ namespace OneLine.Core.Editor
 		/// </summary>
 		private void OnHandleLeftDrag(OneLineEditorDraggablePoint point , Vector3 position)
 		{
-			var offset = m_HandleLeft.transform.localPosition - this.transform.position;
+			var offset = m_HandleLeft.transform.localPosition;
 			
 			if(HandlePositioningBehaviour == HandlePositionBehaviour.Mirrored)
 			    m_HandleRight.transform.localPosition = -offset;
@@ -177,7 +177,7 @@ namespace OneLine.Core.Editor
 		
 		private void OnHandleRightDrag(OneLineEditorDraggablePoint point , Vector3 position)
 		{
-			var offset = m_HandleRight.transform.localPosition - this.transform.position;
+			var offset = m_HandleRight.transform.localPosition;
 			
 			if(HandlePositioningBehaviour == HandlePositionBehaviour.Mirrored)
 				m_HandleLeft.transform.localPosition = -offset;
