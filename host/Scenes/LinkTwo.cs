@@ -22,7 +22,7 @@ public static class LinkTwoScene
         views.Set("m_ViewPrefabs", new LinkTwoUIView[]
         {
             View<LinkTwoMenuView>("LinkTwoMenuView", "button (play)", "button (back)", "button (level select)", "button (settings)"),
-            View<LinkTwoGameView>("LinkTwoGameView"),
+            View<LinkTwoGameView>("LinkTwoGameView", "button (hint)", "button (bomb)", "button (shuffle)"),
             View<LinkTwoWinView>("LinkTwoWinView", "button (close)", "button (menu)", "button (next level)", "button (retry)"),
             View<LinkTwoLoseView>("LinkTwoLoseView", "button (menu)"),
             LevelSelectView(),

@@ -19,7 +19,7 @@ show {Views}LinkTwoGameView
 click {Main}cell (1, 2) (game)
 click {Main}cell (1, 2) (game)
 show {Main}cell (1, 2) (game)
-key H
+click {Views}LinkTwoGameView/button (hint)
 show LinkTwoGameModeController/LinkTwoGameModeMain
 click {Main}cell (2, 1) (game)
 show
@@ -54,7 +54,7 @@ show LinkTwoGameModeController");
         var run = Player.Run($@"click {Views}LinkTwoMenuView/button (level select)
 show {Views}LinkTwoLevelSelectView/collection (levels)
 click {Views}LinkTwoLevelSelectView/collection (levels)/level_02
-key B
+click {Views}LinkTwoGameView/button (bomb)
 click {gravity}/cell (2, 1) (game)
 show {gravity}", "LinkTwo");
         string[] parts = run.Output.Replace("\r", "").Split("> ");
@@ -134,7 +134,7 @@ show Canvas/LinkTwoUIViewController", "LinkTwo");
         AssertPaired(game.Grid);
 
         var before = tiles.Select(t => t.ImageID).ToList();
-        PlaySession.Run("key S");
+        PlaySession.Run($"click {Views}LinkTwoGameView/button (shuffle)");
         Assert.NotEqual(before, tiles.Select(t => t.ImageID).ToList());
         AssertPaired(game.Grid);
     }

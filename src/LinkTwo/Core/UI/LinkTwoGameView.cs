@@ -17,6 +17,9 @@ namespace LinkTwo.Core.UI
         public override void OnViewLoaded(LinkTwoUIViewController controller)
         {
             LabelTimer = GetChild<Text>("label (timer)");
+            this.GetChild<Button>("button (hint)").onClick.AddListener(()=> UIEvent_OnButtonHintPress());
+            this.GetChild<Button>("button (bomb)").onClick.AddListener(()=> UIEvent_OnButtonBombPress());
+            this.GetChild<Button>("button (shuffle)").onClick.AddListener(()=> UIEvent_OnButtonShufflePress());
         }
 
         public void OnTimerTick(float timer, float max)
@@ -28,14 +31,17 @@ namespace LinkTwo.Core.UI
 
         private void UIEvent_OnButtonHintPress()
         {
+            OnPowerupButtonHintPress?.Invoke(GetChild<Button>("button (hint)"));
         }
 
         private void UIEvent_OnButtonBombPress()
         {
+            OnPowerupButtonBombPress?.Invoke(GetChild<Button>("button (bomb)"));
         }
 
         private void UIEvent_OnButtonShufflePress()
         {
+            OnPowerupButtonShufflePress?.Invoke(GetChild<Button>("button (shuffle)"));
         }
     }
 }
