@@ -177,6 +177,12 @@ namespace UnityEngine
             else if (b.onEnabled) { b.onEnabled = false; Call(b, "OnDisable"); }
         }
 
+        /// <summary>OnTransformChildrenChanged to the enabled scripts of a transform whose children changed.</summary>
+        internal static void ChildrenChanged(Transform t)
+        {
+            if (t != null) foreach (var b in t.gameObject.components.OfType<MonoBehaviour>().ToArray()) if (b.onEnabled) Call(b, "OnTransformChildrenChanged");
+        }
+
         internal static void ReplaceTransform(GameObject go, Transform t)
         {
             var old = go.transform;
@@ -209,6 +215,7 @@ namespace UnityEngine
                     foreach (var c in g.components) { c.destroyed = true; if (c is MonoBehaviour b) Forget(b); }
                     g.destroyed = true;
                 }
+                ChildrenChanged(parent);
             }
             else if (obj is Component c)
             {
@@ -273,6 +280,7 @@ namespace UnityEngine
             finally { building--; }
             foreach (var c in map.Values.OfType<MonoBehaviour>()) behaviours.Add(c);
             if (building == 0 && IsLive(clone) && clone.activeInHierarchy) ActivateTree(clone);
+            ChildrenChanged(parent);
             return clone;
         }
 

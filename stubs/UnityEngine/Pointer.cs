@@ -33,12 +33,12 @@ namespace UnityEngine
             return cam.ScreenToWorldPoint(new Vector3(screen.x, screen.y, t.position.z - cam.transform.position.z));
         }
 
-        /// <summary>What the pointer at a screen point is over: UI graphics topmost first, then 2D colliders seen by a Physics2DRaycaster.</summary>
+        /// <summary>What the pointer at a screen point is over: UI graphics topmost first (screen space overlay canvases before the others), then 2D colliders seen by a Physics2DRaycaster.</summary>
         internal static List<RaycastResult> RaycastPointer(Vector2 screen)
         {
             var results = new List<RaycastResult>();
             int order = 0;
-            var ui = new List<(Graphic g, int sorting, int order)>();
+            var ui = new List<(Graphic g, bool overlay, int sorting, int order)>();
             foreach (var go in AllObjects(false))
             {
                 order++;
@@ -49,10 +49,10 @@ namespace UnityEngine
                     if (canvas == null || !canvas.enabled) continue;
                     if (g.GetComponentsInParent<CanvasGroup>().Any(cg => !cg.blocksRaycasts)) continue;
                     if (!RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, screen, null)) continue;
-                    ui.Add((g, canvas.rootCanvas.sortingOrder, order));
+                    ui.Add((g, canvas.rootCanvas.renderMode == RenderMode.ScreenSpaceOverlay, canvas.rootCanvas.sortingOrder, order));
                 }
             }
-            foreach (var hit in ui.OrderByDescending(h => h.sorting).ThenByDescending(h => h.order))
+            foreach (var hit in ui.OrderByDescending(h => h.overlay).ThenByDescending(h => h.sorting).ThenByDescending(h => h.order))
                 results.Add(new RaycastResult { gameObject = hit.g.gameObject, screenPosition = screen, worldPosition = hit.g.transform.position, index = results.Count });
             var cam = Camera.main;
             if (cam != null && cam.GetComponent<Physics2DRaycaster>() is Physics2DRaycaster raycaster && raycaster.isActiveAndEnabled)

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Transform and RectTransform: hierarchy and local/world placement
-// (no layout pass: a RectTransform's anchored position is its local position).
+// (a RectTransform's anchored position is its local position).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,6 +28,7 @@ namespace UnityEngine
             if (p == m_Parent) return;
             Vector3 wp = position; Quaternion wr = rotation; Vector3 ws = lossyScale;
             bool wasActive = gameObject.activeInHierarchy;
+            var old = m_Parent;
             if (m_Parent != null) m_Parent.children.Remove(this); else EngineLoop.RemoveRoot(gameObject);
             m_Parent = p;
             if (p != null) p.children.Add(this); else EngineLoop.AddRoot(gameObject);
@@ -39,6 +40,7 @@ namespace UnityEngine
             }
             bool isActive = gameObject.activeInHierarchy;
             if (wasActive != isActive) EngineLoop.ActivationChanged(gameObject, isActive);
+            EngineLoop.ChildrenChanged(old); EngineLoop.ChildrenChanged(p);
         }
         static float Div(float a, float b) => b == 0 ? a : a / b;
 

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.UI: components that hold their state (text, sprite, toggle, field
-// values) and react to pointer events; there is no layout or drawing pass.
+// values) and react to pointer events; horizontal and vertical layout groups place their children;
+// there is no drawing pass.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -198,10 +199,32 @@ namespace UnityEngine.UI
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
+        [SerializeField] protected float m_Spacing;
         public bool childForceExpandWidth { get; set; } = true;
         public bool childForceExpandHeight { get; set; } = true;
         public bool childControlWidth { get; set; } = true;
         public bool childControlHeight { get; set; } = true;
+
+        protected override void OnEnable() => Layout();
+        void OnTransformChildrenChanged() => Layout();
+
+        /// <summary>The layout pass in its plainest form: the active children in order along the axis, each by its
+        /// own size, spacing apart, from the upper left corner inside the padding.</summary>
+        void Layout()
+        {
+            bool vertical = this is VerticalLayoutGroup;
+            Vector2 size = rectTransform.Size, pivot = rectTransform.pivot;
+            float along = 0;
+            foreach (Transform t in transform)
+            {
+                if (!(t is RectTransform child) || !child.gameObject.activeSelf) continue;
+                Vector2 s = Vector2.Scale(child.Size, child.localScale);
+                float left = -pivot.x * size.x + padding.left + (vertical ? 0 : along);
+                float top = (1 - pivot.y) * size.y - padding.top - (vertical ? along : 0);
+                child.anchoredPosition = new Vector2(left + child.pivot.x * s.x, top - (1 - child.pivot.y) * s.y);
+                along += (vertical ? s.y : s.x) + m_Spacing;
+            }
+        }
     }
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }

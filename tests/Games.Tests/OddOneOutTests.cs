@@ -54,6 +54,22 @@ public class OddOneOutTests
     }
 
     [Fact]
+    public void SquareCellsTakePressesAtTheirOwnPlaceAndClearingAllOddOnesWins()
+    {
+        // Level 1's 4x4 cells, 242.5 square, run from RowAnchor's upper left corner in rows 200 apart.
+        var presses = new StringBuilder();
+        for (int row = 0; row < 4; row++)
+            for (int col = 0; col < 4; col++)
+                presses.Append($"down {161 + 243 * col} {1339 - 200 * row}\nup\nshow Canvas/TargetCounterText\n");
+        var run = Player.Run(Menu + "click Canvas/Views/OddOneOutLevelSelectView/Flat\nwait 0.1\nshow Canvas/PlayField\n" + presses + "show Canvas/Views", "OddOneOut_Menu");
+        var cells = Regex.Matches(run.Output, @"Image\(Clone\) <(\w+)>").Select(m => m.Groups[1].Value).ToArray();
+        var left = Regex.Matches(run.Output, "TargetCounterText \"Left: (\\d)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+        Assert.Equal(16, cells.Length);
+        Assert.Equal(Enumerable.Range(1, 16).Select(n => 2 - cells.Take(n).Count(c => c == "pear")), left);
+        Assert.Contains("OddOneOutWinView", run.Output.Substring(run.Output.LastIndexOf("> show Canvas/Views")));
+    }
+
+    [Fact]
     public void SquareGridFollowsTheLevelAndPowersPauseAndLevelStepsWork()
     {
         var run = Player.Run(Menu + "click Canvas/Views/OddOneOutLevelSelectView/Flat\nwait 0.1\nshow Canvas\n" +

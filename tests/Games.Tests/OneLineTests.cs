@@ -198,7 +198,9 @@ public class OneLineTests
     public void EditorPansAndZoomsWithinItsSteps()
     {
         var run = Editor($"click {E}Editor/button (zoom out)\nclick {E}Editor/button (zoom in)\nclick {E}Editor/button (zoom in)\n" +
-            Tool("(pan)") + "down 540 960\nmove 640 960\nup\n" + SplineAcross + Save("view"));
+            Tool("(pan)") + "down 540 960\nmove 640 960\nup\n" + SplineAcross +
+            // Save is tapped with the add tool still active, as the new spline leaves it.
+            $"click {E}Editor/button (save)\ntype {E}Save/input field (name) view\ndown {E}Save/button (save)\nup\n");
         var spline = Saved(run, "view").Splines.Single();
         Near(-0.8f - 0.278f, 0, spline.Anchors[0]);
         Near(0.8f - 0.278f, 0, spline.Anchors[1]);
