@@ -105,6 +105,12 @@ public class BubblesSpawner : MonoBehaviour
 
 	private void SpawnBubble()
 	{
+		// The spawner stops once the level is lost, or once it is won below.
+		if (BubblePoper.LifesLeft <= 0)
+		{
+			enabled = false;
+			return;
+		}
 		// The level is won only after every word has spawned and Bubbles is empty again.
 		if (incorrectWords.Count == 0 && correctWords.Count == 0)
 	    {
@@ -112,6 +118,7 @@ public class BubblesSpawner : MonoBehaviour
 	        {
 	            LevelSwitchManager.IncreaseLevel();
                 WinPanel.gameObject.SetActive(true);
+                enabled = false;
 	        }
 	        return;
 	    }

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class BubblesTests
@@ -23,12 +24,38 @@ public class BubblesTests
     }
 
     [Fact]
-    public void PoppingEveryBubbleCostsALifePerWrongWordAndWins()
+    public void PoppingEveryBubbleCostsALifePerWrongWordAndWinsOneLevel()
     {
-        var run = Player.Run(Repeat("wait 0.5\ndown Bubble(Clone)\nup\nwait 1.4", 4) + "wait 1\nshow Canvas", "BubblesGame", AtLevel(2));
-        Assert.Contains("Level 2, 2-2", run.Output);
-        Assert.Contains("    Heart1 <Heart>\n  WinPanel", run.Output);
-        Assert.Contains("\"BubblesLevel\": {\n    \"int\": 3", run.Prefs.Replace("\r", ""));
+        // A level of the user's own making after the shipped ones, so that a win past level 3 would show.
+        string root = Resources.Root, copy = Player.NewDataDir();
+        foreach (var dir in new[] { "Bubbles", "DataEnglish_Bubbles" })
+        {
+            Directory.CreateDirectory(Path.Combine(copy, dir));
+            foreach (var file in Directory.GetFiles(Path.Combine(root, dir))) File.Copy(file, Path.Combine(copy, dir, Path.GetFileName(file)));
+        }
+        File.Copy(Path.Combine(root, "Bubbles", "level2.txt"), Path.Combine(copy, "Bubbles", "level4.txt"));
+        Resources.Root = copy;
+        try
+        {
+            PlaySession.Start("BubblesGame", AtLevel(2));
+            PlaySession.Run(Repeat("wait 0.5\ndown Bubble(Clone)\nup\nwait 1.4", 4) + "wait 1\nshow Canvas\nwait 4\nclick Canvas/WinPanel/Continue\nwait 0.1\nshow Canvas/Level");
+        }
+        finally { Resources.Root = root; }
+        string output = PlaySession.Output.ToString();
+        Assert.Contains("Level 2, 2-2", output);
+        Assert.Contains("    Heart1 <Heart>\n  WinPanel", output);
+        Assert.Contains("Level \"Level: 3\"", output);
+    }
+
+    [Fact]
+    public void LosingOnAWrongBubbleShowsOnlyTheLosePanelAndRetryReplaysTheLevel()
+    {
+        // With this seed the last bubble popped takes the third life, with no bubble left to rise.
+        var run = Player.Run("wait 0.5\ndown Bubble(Clone)\nup\nwait 8.5\n" + Repeat("down Bubble(Clone)\nup", 2) + "wait 4\nshow Canvas\nclick Canvas/LosePanel/Retry\nwait 0.1\nshow Canvas/Level",
+            "BubblesGame", AtLevel(2), ("UNITY_RANDOM_SEED", "1"));
+        Assert.Contains("  Hearts\n  LosePanel\n    Title \"Out of lives\"\n    Retry\n    Home\n  Previous", run.Output);
+        Assert.Contains("> show Canvas/Level\nLevel \"Level: 2\"", run.Output);
+        Assert.Contains("\"BubblesLevel\": {\n    \"int\": 2", run.Prefs.Replace("\r", ""));
     }
 
     [Fact]
