@@ -28,14 +28,17 @@ public class OddOneOutTests
     {
         var run = Player.Run("click Canvas/Games/3/GameButton2(Clone)\nwait 0.1\nclick Canvas/Views/OddOneOutMenuView/button (play)\n" + Menu + "show Canvas/Views\n" +
             "click Canvas/Views/OddOneOutLevelSelectView/Hex\nwait 0.1\nscene\nshow Canvas/CurrentLevelText\n" +
-            "click Canvas/button (skip)\nwait 0.1\nscene\nclick Canvas/Views/OddOneOutMenuView/button (back)\nscene");
+            "click Canvas/button (skip)\nwait 0.1\nscene\nclick Canvas/Views/OddOneOutMenuView/button (back)\nscene\n" +
+            "click Canvas/Games/3/GameButton2(Clone)\nwait 0.1\n" + Menu + "click Canvas/Views/OddOneOutLevelSelectView/Hex\nwait 0.1\nshow Canvas");
         Assert.Contains("no object: Canvas/Views/OddOneOutMenuView/button (play)", run.Output);
         Assert.Contains("Flat\n      Counter \"0 / 2\"\n    Hex\n      Counter \"0 / 1\"", run.Output);
         Assert.Contains("> scene\nOddOneOut_Game", run.Output);
         Assert.Contains("CurrentLevelText \"Level: 1 / 1\"", run.Output);
         Assert.Contains("> scene\nOddOneOut_Menu", run.Output);
         Assert.Contains("> scene\nSelectGame", run.Output);
-        Assert.Matches("\"LevelHex\": \\{\\s*\"int\": 1", run.Prefs);
+        // Skipping the set's last level wraps to its first, which plays again.
+        Assert.Contains("CurrentLevelText \"Level: 1 / 1\"\n  TargetCounterText \"Left: 1\"", run.Output.Substring(run.Output.LastIndexOf("> show Canvas")));
+        Assert.Matches("\"LevelHex\": \\{\\s*\"int\": 0", run.Prefs);
     }
 
     [Fact]
@@ -50,7 +53,7 @@ public class OddOneOutTests
         Assert.Contains("TargetCounterText \"Left: 0\"", shown);
         Assert.Contains("OddOneOutWinView", shown);
         Assert.EndsWith("OddOneOut_Menu\n", run.Output);
-        Assert.Matches("\"LevelHex\": \\{\\s*\"int\": 1", run.Prefs);
+        Assert.Matches("\"LevelHex\": \\{\\s*\"int\": 0", run.Prefs);
     }
 
     [Fact]

@@ -736,8 +736,8 @@ namespace OddOneOut.Core.Game
 
         public void INPUT_BackToMenu()
         {
-			// Returning to the menu from the lose screen advances the saved level by one.
-			PlayerPrefs.SetInt ("Level" + LoadLevelFolder, PlayerPrefs.GetInt ("Level" + LoadLevelFolder) + 1);
+			// Returning to the menu from the lose screen advances the saved level by one, wrapping to the first after the last.
+			PlayerPrefs.SetInt ("Level" + LoadLevelFolder, (PlayerPrefs.GetInt ("Level" + LoadLevelFolder) + 1) % O1ODL.OddOneOutList.Count);
             SceneManager.LoadScene("OddOneOut_Menu");
         }
 
