@@ -23,6 +23,7 @@ public static class PackWordHomeScene
         Obj("TimeDisplay").AddComponent<TimeDisplay>();
         var screenShots = Obj("TakeAllScreens").AddComponent<TakeAllScreens>();
         var canvas = Canvas();
+        UI("ButtonScreenShots", canvas, 440, -775, 200, 50); // right end of the gap between the pages and the tabs
         B(canvas, "ButtonScreenShots", screenShots, "StartScreenShots");
         Text(canvas, "BuildNumber", "", 0, -900);
 

@@ -39,7 +39,8 @@ public class PackWordHomeTests
     [Fact]
     public void TabsScrollToTheirScreensAndPlayOpensThePacks()
     {
-        PlaySession.Start("home", DataWith(", \"DailyCalenderUnlocked\": {\"int\": 1}"));
+        string data = DataWith(", \"DailyCalenderUnlocked\": {\"int\": 1}");
+        PlaySession.Start("home", data);
         // The page under the screen centre.
         string Centre() => Program.Find("Canvas/Screens/Content").transform.Cast<RectTransform>()
             .Single(page => RectTransformUtility.RectangleContainsScreenPoint(page, new Vector2(540, 960), null)).name;
@@ -48,6 +49,8 @@ public class PackWordHomeTests
             PlaySession.Run("click Canvas/Tabs/Tab" + tab + "\nwait 0.5");
             Assert.Equal(page, Centre());
         }
+        PlaySession.Run("click Canvas/Tabs/Tab1\nwait 0.5\ndown 540 960\nup\nwait 1"); // an empty spot of the store page
+        Assert.Empty(Directory.GetFiles(data, "*.png"));
         PlaySession.Run("click Canvas/Tabs/Tab3\nwait 0.5\nclick " + Home + "ButtonPlay\nwait 0.5");
         Assert.Equal("PanelPack", Centre());
         Assert.Equal(4, UnityEngine.Object.FindObjectOfType<TabController>().SelectedTabIndex);
