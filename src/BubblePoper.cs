@@ -114,9 +114,9 @@ public class BubblePoper : MonoBehaviour
         HeartsContainer.GetChild(LifesLeft).gameObject.SetActive(false);
         if (LifesLeft <= 0)
         {
-            // Destroys only this component, which stops input and escape checks once lives reach
-            // zero.
-            Destroy(this);
+            // Disables only this component, which stops input and escape checks once lives reach
+            // zero and, unlike destroying it, lets a running escape coroutine restore the time scale.
+            enabled = false;
             LoosePanel.gameObject.SetActive(true);
         }
     }

@@ -69,8 +69,10 @@ public class BubblesTests
     [Fact]
     public void ThirdEscapedCorrectWordLosesTheGame()
     {
-        var run = Player.Run(Repeat("wait 0.5", 30) + "show Canvas", "BubblesGame", AtLevel(3));
+        var run = Player.Run(Repeat("wait 0.5", 30) + "show Canvas\nwait 1.5\nshow CorrectWord(Clone)", "BubblesGame", AtLevel(3));
         Assert.Contains("  Hearts\n  LosePanel\n    Title \"Out of lives\"", run.Output);
+        // The escaped word that took the last life goes after its second, as the others do.
+        Assert.Contains("> show CorrectWord(Clone)\nno object: CorrectWord(Clone)", run.Output);
     }
 
     [Fact]
