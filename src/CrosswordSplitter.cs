@@ -37,7 +37,7 @@ class CrosswordSplitter
         Blocks = new List<List<Vector2Int>>();
         // Each pass starts a block at a random letter with exactly one neighbour. If no such
         // letter exists, for example in a closed loop or when only isolated letters remain, it
-        // stops and leaves those letters unassigned.
+        // starts at the first letter left, so every letter ends up in a block.
         while (!IsNothingLeft())
         {
             var danglingLetters = FindDanglingLetters();
@@ -49,7 +49,14 @@ class CrosswordSplitter
 
             if (danglingLetters.Count == 0)
             {
-                return;
+                for (int i = 0; i < letters.GetLength(0) && danglingLetters.Count == 0; i++)
+                {
+                    for (int j = 0; j < letters.GetLength(1) && danglingLetters.Count == 0; j++)
+                    {
+                        if (letters[i, j] != 0)
+                            danglingLetters.Add(new Vector2Int(i, j));
+                    }
+                }
             }
             
             Vector2Int start = danglingLetters[Random.Range(0, danglingLetters.Count)];

@@ -119,7 +119,10 @@ public class BonzaTests
     [Fact]
     public void SplitterPutsEveryLetterInOneBlockAndCutsBetweenBlockNeighbours()
     {
-        int[,] letters = CrosswordsGenerator.LoadCrossword(3);
+        // Level 3, and a word of three letters into a closed ring, which is left once the word is cut off.
+        var ring = new int[6, 3];
+        foreach (var (x, y) in new[] { (0, 0), (1, 0), (2, 0), (3, 0), (4, 0), (5, 0), (3, 1), (5, 1), (3, 2), (4, 2), (5, 2) }) ring[x, y] = 1;
+        foreach (var letters in new[] { CrosswordsGenerator.LoadCrossword(3), ring })
         for (int run = 0; run < 20; run++)
         {
             var splitter = new CrosswordSplitter(letters);
