@@ -54,7 +54,7 @@ public class ModelWord
 
     protected bool Equals(ModelWord other)
     {
-        return Equals(Letters, other.Letters);
+        return Equals(Letters, other.Letters) || Letters != null && other.Letters != null && Letters.SequenceEqual(other.Letters);
     }
 
     public override bool Equals(object obj)
@@ -67,6 +67,6 @@ public class ModelWord
 
     public override int GetHashCode()
     {
-        return Letters != null ? Letters.GetHashCode() : 0;
+        return Letters != null ? Letters.Aggregate(17, (hash, letter) => hash * 31 + letter) : 0;
     }
 }

@@ -102,11 +102,14 @@ public class SnakeTests
     {
         var word = new ModelWord(new[] { 3, 1, 20 });
         var copy = word.Copy();
+        Assert.True(word.Equals(copy) && word.Equals(new ModelWord(new[] { 3, 1, 20 })));
+        Assert.Equal(word.GetHashCode(), copy.GetHashCode());
         copy.InsertLetter(3, 19);
         copy.InsertLetter(0, 19);
         copy.ReplaceLetter(2, 21);
         Assert.Equal("SCUTS", copy.ToString());
         Assert.Equal("CAT", word.ToString());
+        Assert.False(word.Equals(copy));
     }
 
     [Fact]
