@@ -18,7 +18,7 @@ public class FirebaseController : MonoBehaviour
 
     DependencyStatus dependencyStatus = DependencyStatus.UnavailableOther;
     /// <summary>
-    /// Stays null until the dependency check reports Available; every download reads it directly.
+    /// Stays null until the dependency check reports Available; a download started before then fails.
     /// </summary>
     FirebaseStorage storage;
 
@@ -82,7 +82,10 @@ public class FirebaseController : MonoBehaviour
     {
         if (ObjectToCallBack != null)
         {
-            StartCoroutine(FunctionName);
+            if (storage == null)
+                ObjectToCallBack.SendMessage("DownloadFailed");
+            else
+                StartCoroutine(FunctionName);
         }
     }
 
@@ -96,7 +99,7 @@ public class FirebaseController : MonoBehaviour
         yield return new WaitUntil(() => task.IsCompleted);
         if (task.IsFaulted || task.IsCanceled)
         {
-            Debug.Log(task.Exception.ToString());
+            Debug.Log(task.Exception);
             ObjectToCallBack.SendMessage("DownloadFailed");
         }
         else
@@ -154,7 +157,7 @@ public class FirebaseController : MonoBehaviour
         yield return new WaitUntil(() => task.IsCompleted);
         if (task.IsFaulted || task.IsCanceled)
         {
-            Debug.Log(task.Exception.ToString());
+            Debug.Log(task.Exception);
             ObjectToCallBack.SendMessage("DownloadFailed");
         }
         else
@@ -236,7 +239,10 @@ public class FirebaseController : MonoBehaviour
     /// </summary>
     public void DownloadPackJSON(bool UseLetterImageForNoFontAvailableForLanguage)
     {
-        StartCoroutine(DownloadJSON(UseLetterImageForNoFontAvailableForLanguage));
+        if (storage == null)
+            Debug.Log("Download JSON Failed");
+        else
+            StartCoroutine(DownloadJSON(UseLetterImageForNoFontAvailableForLanguage));
     }
 
     /// <summary>
@@ -251,7 +257,7 @@ public class FirebaseController : MonoBehaviour
         yield return new WaitUntil(() => task.IsCompleted);
         if (task.IsFaulted || task.IsCanceled)
         {
-            Debug.Log(task.Exception.ToString());
+            Debug.Log(task.Exception);
             Debug.Log("Download JSON Failed");
         }
         else

@@ -146,6 +146,26 @@ public class ServicesTests
     }
 
     [Fact]
+    public void DownloadsFailWhileStorageIsNotReady()
+    {
+        PlaySession.Start();
+        var firebase = FirebaseController.instance;
+        var storageField = typeof(FirebaseController).GetField("storage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => storageField.GetValue(firebase) != null, 5000));
+        storageField.SetValue(firebase, null); // as before the dependency check ends, or when it fails
+        var inbox = NewInbox();
+        firebase.SetObjectToCallBack(inbox.gameObject);
+        firebase.SetPackName("Animals");
+        firebase.DownloadLockedPack("DownloadPack");
+        firebase.DownloadLockedPack("DownloadDailyCalendar");
+        firebase.DownloadPackJSON(false);
+        PlaySession.Run("wait 0.1");
+        Assert.Equal(new[] { "DownloadFailed", "DownloadFailed" }, inbox.Got);
+        Assert.Contains("Download JSON Failed", Log);
+        Assert.DoesNotContain("ERROR", Log);
+    }
+
+    [Fact]
     public void PushStartsAndTagsOnlyWhenNotificationsAreLiked()
     {
         string data = Player.NewDataDir();
