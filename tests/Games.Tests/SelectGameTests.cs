@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class SelectGameTests
@@ -25,5 +28,27 @@ public class SelectGameTests
         Assert.Contains("DevToDev event: Bonza", run.Output);
         // Until the game's own scene is built its load is logged as an error, and the picker stays.
         Assert.True(run.Output.Contains("> scene\nBonzaHome") || run.Output.Contains("Scene 'BonzaHome' couldn't be loaded"), run.Output);
+    }
+
+    [Fact]
+    public void VRCursorClickGoesToTheColliderItIsStillIn()
+    {
+        PlaySession.Start();
+        var cursor = new GameObject("Cursor").AddComponent<UnityEngine.UI.Extensions.VRCursor>().gameObject;
+        var pressed = new List<string>();
+        Collider Target(string name)
+        {
+            var target = new GameObject(name);
+            target.AddComponent<Button>().onClick.AddListener(() => pressed.Add(name));
+            return target.AddComponent<Collider>();
+        }
+        Collider a = Target("A"), b = Target("B");
+        // As the physics engine reports them: into A, into B, out of A while still in B.
+        cursor.SendMessage("OnTriggerEnter", a);
+        cursor.SendMessage("OnTriggerEnter", b);
+        cursor.SendMessage("OnTriggerExit", a);
+        PlaySession.Run("down 5 5\nup");
+        Assert.Contains("B", pressed);
+        Assert.DoesNotContain("A", pressed);
     }
 }
