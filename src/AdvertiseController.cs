@@ -59,6 +59,7 @@ public class AdvertiseController : MonoBehaviour
         else
         {
             Destroy(this.gameObject);
+            return;
         }
         TDSettings.getInstance().ios_applicationID = "YOUR_TAPDAQ_IOS_APPLICATION_ID";
         TDSettings.getInstance().ios_clientKey = "YOUR_TAPDAQ_CLIENT_KEY";

@@ -16,7 +16,7 @@ public class AutoGridLayout : GridLayoutGroup
 	/// <summary>
 	/// Column mode fixes the column count, row mode the row count; the other comes from the child
 	/// count. For example, 10 children and 3 columns give 4 rows, and cell width is (width −
-	/// 2·spacing.x − padding) / 3.
+	/// 2·spacing.x − padding) / 3. With no children the other count is 1.
 	/// </summary>
 	public override void CalculateLayoutInputHorizontal() 
 	{
@@ -30,14 +30,14 @@ public class AutoGridLayout : GridLayoutGroup
 			// Non-positive counts are treated as 1.
 			if(dividend <= 0)
 				dividend = 1;
-			divisor = ( Mathf.CeilToInt(transform.childCount / (float)dividend));
+			divisor = Mathf.Max(1, Mathf.CeilToInt(transform.childCount / (float)dividend));
 		} 
 		else 
 		{
 			divisor = m_Row;
 			if(divisor <= 0)
 				divisor = 1;
-			dividend = ( Mathf.CeilToInt(transform.childCount / (float)divisor));
+			dividend = Mathf.Max(1, Mathf.CeilToInt(transform.childCount / (float)divisor));
 		}
 
 		var newSizeHeight = rectTransform.rect.height - ((divisor - 1) * spacing.y) - (padding.top + padding.bottom);

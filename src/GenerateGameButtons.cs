@@ -80,12 +80,6 @@ public class GenerateGameButtons : MonoBehaviour
         XCalculator /= NumberOfColumns;
         XCalculator += 30;
 
-        YCalculator = ButtonsParent.GetComponent<RectTransform>().sizeDelta.y;
-
-        YCalculator -= (NumberOfRows - 1) * 30;
-        YCalculator /= NumberOfRows;
-        YCalculator += 30;
-
         JSONNode GameList = N["Games"];
         ListOfGames = new List<Games>();
         print(GameList.Count);
@@ -116,6 +110,12 @@ public class GenerateGameButtons : MonoBehaviour
         }
 
         NumberOfRows = RowCounterList.Keys.Count;
+
+        YCalculator = ButtonsParent.GetComponent<RectTransform>().sizeDelta.y;
+
+        YCalculator -= (NumberOfRows - 1) * 30;
+        YCalculator /= NumberOfRows;
+        YCalculator += 30;
 
         DirectStartSelectedGame = N["DirectStartSelectedGame"].Value;
         if (!string.IsNullOrEmpty(DirectStartSelectedGame))
