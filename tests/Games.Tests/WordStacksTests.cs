@@ -17,9 +17,9 @@ public class WordStacksTests
     const string Dog = "down 732 768\nmove 732 960\nmove 732 1152\nup\nwait 0.5\n";
 
     /// <summary>Runs the WordStacks scene with the saved level index; returns what each show printed, in order.</summary>
-    static string[] Shows(string commands, int level = 0, PlayerRun run = null)
+    static string[] Shows(string commands, int level = 0, PlayerRun run = null, string data = null)
     {
-        string data = Player.NewDataDir();
+        data ??= Player.NewDataDir();
         File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"WS_SDATA_LEVEL\": {\"int\": " + level + "}}");
         var result = Player.Run(commands, "WordStacks", data);
         if (run != null) { run.Output = result.Output; run.DataDir = result.DataDir; }
@@ -76,6 +76,22 @@ public class WordStacksTests
         Assert.Contains("2 <2>", shows[1]);
         Assert.Contains("cell (LIME) (4 0) (12)", shows[2]);
         Assert.Contains("\"WS_SDATA_LEVEL\": {\n    \"int\": 1", run.Prefs.Replace("\r", ""));
+    }
+
+    [Fact]
+    public void ALevelWithoutItsTitlePictureShowsItsNumberAndNextLevelPlaysTheNextOne()
+    {
+        // Two levels after the shipped ones, from the working folder's Assets/Resources: SUN on row 0,
+        // the first with a title picture that is absent.
+        string data = Player.NewDataDir(), levels = Path.Combine(data, "Assets", "Resources", "Levels");
+        Directory.CreateDirectory(levels);
+        string cells = string.Join(", ", new[] { 19, 21, 14 }.Select((c, x) => "{\"Coordinate\": {\"X\": " + x + ", \"Y\": 0}, \"CharIndex\": " + c + ", \"Owner\": {\"Word\": [19, 21, 14]}}"));
+        foreach (var (file, title) in new[] { ("level_04.json", "planets"), ("level_05.json", "animals") })
+            File.WriteAllText(Path.Combine(levels, file), "{\"TitleImageName\": \"" + title + "\", \"Bounds\": {\"X\": 5, \"Y\": 4}, \"Words\": [{\"Word\": [19, 21, 14]}], \"LevelGenerationData\": [" + cells + "]}");
+        var shows = Shows(Play + Row0 + "show Canvas\nclick Canvas/LevelComplete/button (next level)\nwait 0.5\nshow Canvas/Game/container (level text)", 3, null, data);
+        Assert.Contains("containe (title) (level number)\n      4 <4>", shows[0]);
+        Assert.Contains("button (next level)\n      5 <5>", shows[0]);
+        Assert.Contains("5 <5>", shows[1]);
     }
 
     [Fact]

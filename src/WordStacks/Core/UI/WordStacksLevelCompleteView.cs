@@ -22,23 +22,23 @@ namespace WordStacks.Core.UI
 
             var currentLevel = WordStacksProgression.CurrentLevel;
 
-            // The coroutine starts before the title image check, so the solved words still fill in
-            // even when the method returns early below.
+            // The coroutine fills in the solved words over the next frame ends.
             StartCoroutine(HandleProgressWindow(currentLevel.Words));
 
             var titleImage = Resources.Load<Texture2D>("Titles/" + currentLevel.TitleImageName);
 
-            // A missing title image returns from the whole method, so the level number, the
-            // next-level digits and the button listener are all skipped.
+            // A missing title image is only logged and leaves the title empty; the level number,
+            // the next-level digits and the button listener are still set up below.
             if (titleImage == null)
             {
                 Debug.Log(string.Format("no title image with name {0} found in {1}", currentLevel.TitleImageName, "WordStacks/Resource/Titles/"));
-                return;
             }
+            else
+            {
+                var titleimageimage = GetChild<Image>("image (title)");
 
-            var titleimageimage = GetChild<Image>("image (title)");
-
-            titleimageimage.sprite = Sprite.Create(titleImage, new Rect(0, 0, titleImage.width, titleImage.height), Vector2.one / 2);
+                titleimageimage.sprite = Sprite.Create(titleImage, new Rect(0, 0, titleImage.width, titleImage.height), Vector2.one / 2);
+            }
 
             int levelNum = WordStacksProgression.CurrentLevelIndex;
 
