@@ -70,6 +70,7 @@ namespace WordStacks.Core.UI
             GameObject _goChar = new GameObject(string.Format("char [{0}]", chr));
 
             var _imgChar = _goChar.AddComponent<Image>();
+            _imgChar.sprite = m_SpriteCollectionAlphabetEnglish.Fetch(chr - 'a');
             _imgChar.color = m_CellTextColor;
             _imgChar.type = Image.Type.Sliced;
 

@@ -59,7 +59,7 @@ namespace WordStacks.Core.Game.Rendering
             if (BackgroundRenderer.drawMode == SpriteDrawMode.Tiled || BackgroundRenderer.drawMode == SpriteDrawMode.Sliced)
             {
                 // Tiled and Sliced modes resize the renderer and leave the transform scale alone.
-                BackgroundRenderer.size = new Vector2(worldScreenWidth / spriteWidth, worldScreenHeight / spriteHeight);
+                BackgroundRenderer.size = new Vector2(worldScreenWidth, worldScreenHeight);
             }
 
             else

@@ -59,7 +59,7 @@ namespace WordStacks.Core.Game.Rendering
             // size. Other modes reset the size and stretch the transform instead.
             if (BackgroundRenderer.drawMode == SpriteDrawMode.Tiled || BackgroundRenderer.drawMode == SpriteDrawMode.Sliced)
             {
-                BackgroundRenderer.size = new Vector2(worldScreenWidth / spriteWidth, worldScreenHeight / spriteHeight);
+                BackgroundRenderer.size = new Vector2(worldScreenWidth, worldScreenHeight);
             }
             else
             {
