@@ -9,10 +9,9 @@ namespace WordStacks.Core.Logic.Grid
     public class WordStacksRectGrid2DCell : MonoBehaviour
     {
         /// <summary>
-        /// The cast in OnCellPlaced gives null whenever the grid's cell type is not exactly
-        /// WordStacksRectGrid2DCell, so a subclass cell can hold null here.
+        /// The grid the cell was placed in, held as a component since its cell type argument varies.
         /// </summary>
-        protected WordStacksRectGrid2D<WordStacksRectGrid2DCell> Grid
+        protected MonoBehaviour Grid
         {
             get;
             set;
@@ -25,7 +24,7 @@ namespace WordStacks.Core.Logic.Grid
         public virtual void OnCellPlaced<T>(WordStacksRectGrid2D<T> grid, WordStacksGridCoordinate2D coordinate) where T : WordStacksRectGrid2DCell
         {
             Coordinate = coordinate;
-            Grid = grid as WordStacksRectGrid2D<WordStacksRectGrid2DCell>; 
+            Grid = grid;
         }
     }
 }
