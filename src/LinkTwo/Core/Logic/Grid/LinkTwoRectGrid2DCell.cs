@@ -9,14 +9,14 @@ namespace LinkTwo.Core.Logic.Grid
         public virtual string CellNameFormat { get { return "cell ({0}, {1})"; } }
         public LinkTwoGridCoordinate2D Coordinate { get; private set; }
         /// <summary>
-        /// The cast yields null unless the grid's type argument is exactly LinkTwoRectGrid2DCell.
+        /// The grid the cell was placed in, held as a component since its cell type argument varies.
         /// </summary>
-        protected LinkTwoRectGrid2D<LinkTwoRectGrid2DCell> Grid { get; set; }
+        protected MonoBehaviour Grid { get; set; }
 
         public virtual void OnCellPlaced<T>(LinkTwoRectGrid2D<T> grid, LinkTwoGridCoordinate2D coordinate) where T : LinkTwoRectGrid2DCell
         {
             Coordinate = coordinate;
-            Grid = grid as LinkTwoRectGrid2D<LinkTwoRectGrid2DCell>;
+            Grid = grid;
         }
     }
 }
