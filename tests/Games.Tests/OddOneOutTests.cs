@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using OddOneOut.Core.Rendering;
 using OddOneOut.Core.UI;
 using UnityEngine;
 using Xunit;
@@ -162,5 +163,18 @@ public class OddOneOutTests
         PlaySession.Run("wait 0.1");
         Assert.True(game.IsGameOver);
         Assert.NotNull(Object.FindObjectOfType<OddOneOutWinView>());
+    }
+
+    [Fact]
+    public void SlicedBackgroundIsSizedToTheScreenInWorldUnits()
+    {
+        PlaySession.Start("OddOneOut_Menu");
+        PlaySession.Run(Menu + "click Canvas/Views/OddOneOutLevelSelectView/Flat\nwait 0.1");
+        var background = Object.FindObjectOfType<OddOneOutBackgroundRenderer>();
+        background.BackgroundRenderer.sprite = Sprite.Create(new Texture2D(200, 100), new Rect(0, 0, 200, 100), new Vector2(0.5f, 0.5f));
+        background.Set("m_DrawMode", SpriteDrawMode.Sliced);
+        background.ScaleToFitScreen();
+        float height = Camera.main.orthographicSize * 2;
+        Assert.True(background.BackgroundRenderer.size == new Vector2(height * 1080 / 1920, height), background.BackgroundRenderer.size.ToString());
     }
 }

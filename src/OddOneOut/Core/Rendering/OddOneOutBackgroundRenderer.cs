@@ -60,9 +60,9 @@ namespace OddOneOut.Core.Rendering
             float screenWidth = screenHeight / Screen.height * Screen.width;
             if (BackgroundRenderer.drawMode == SpriteDrawMode.Sliced || BackgroundRenderer.drawMode == SpriteDrawMode.Tiled)
             {
-                // Sliced and tiled sprites grow through size, which keeps borders and tiles
-                // unscaled.
-                BackgroundRenderer.size = new Vector2(screenWidth / spriteWidth, screenHeight / spriteHeight);
+                // Sliced and tiled sprites grow through size, in world units, which keeps borders
+                // and tiles unscaled.
+                BackgroundRenderer.size = new Vector2(screenWidth, screenHeight);
             }
             else   // SpriteDrawMode.Simple
             {
