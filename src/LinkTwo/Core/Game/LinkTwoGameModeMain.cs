@@ -298,6 +298,9 @@ namespace LinkTwo.Core.Game
         {
             yield return new WaitForSeconds(0.8f);
 
+            // A bomb meanwhile has already cleared the pair; a tile picked since then stays selected.
+            if (SelectionCellB == null) { yield break; }
+
             SelectionCellA.RenderSelection(false);
             SelectionCellB.RenderSelection(false);
             SelectionCellA = SelectionCellB = null;
