@@ -15,7 +15,7 @@ namespace OddOneOut.Core.Game
         private void Update()
         {
             // Behaviour is picked by GameObject name. Only "TargetCounterText" updates each frame.
-            if(name == "TargetCounterText")
+            if(name == "TargetCounterText" && GameController.obj.RemainingImages != null)
                 txt.text = "Left: " + GameController.obj.RemainingImages.Count;
         }
 

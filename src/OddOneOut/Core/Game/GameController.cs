@@ -199,7 +199,7 @@ namespace OddOneOut.Core.Game
                 }
 
                 // Win is when no odd pictures remain in the list.
-                if (RemainingImages.Count <= 0)
+                if (RemainingImages != null && RemainingImages.Count <= 0)
                 {
                     Debug.Log("win...");
                     Win();
