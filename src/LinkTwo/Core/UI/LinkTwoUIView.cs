@@ -31,17 +31,18 @@ namespace LinkTwo.Core.UI
 
         /// <summary>
         /// Looks a child up by name at any depth and returns its component of type T. A missing
-        /// component is logged with this view as context and returns null.
+        /// child or component is logged with this view as context and returns null.
         /// </summary>
         public T GetChild<T>(string childname) where T : MonoBehaviour
         {
-            GameObject child = transform.FindRecursive(childname).gameObject;
+            GameObject child = transform.FindRecursive(childname)?.gameObject;
 
             if (child == null)
             {
                 Debug.LogError(
                     $"no child with name '{childname}' exists as a child of '{this.name}'"
                     , this.gameObject);
+                return null;
             }
 
             var component = child.GetComponent(typeof(T)) as T;

@@ -58,6 +58,7 @@ namespace LinkTwo.Core.UI
                 Debug.LogError(string.Format(
                     "{0} UIViewController does not contain a prefab for type {1} make sure you've assigned it to m_ViewPrefabs",
                     this.name, type.Name));
+                return null;
             }
 
             // Spawned at the controller's position and parented to it, so every view shares one

@@ -43,9 +43,12 @@ namespace OddOneOut.Core.UI
 		/// </summary>
 		public T GetChild<T>(string childname) where T : MonoBehaviour
 		{
-			GameObject childGameObject = transform.FindRecursive(childname).gameObject;
+			GameObject childGameObject = transform.FindRecursive(childname)?.gameObject;
 			if (childGameObject == null)
+			{
 				Debug.LogError($"no child with name '{childname}' exists as a child of '{name}'", gameObject);
+				return null;
+			}
 
 			Component child = childGameObject.GetComponent(typeof(T));
 			if (child == null)

@@ -56,6 +56,7 @@ namespace OddOneOut.Core.UI
 			if (!this.ViewPrefabLookup.ContainsKey(viewType))
 			{
 				Debug.LogError(string.Format("{0} UIViewController does not contain a prefab for type {1} make sure you've assigned it to m_ViewPrefabs", name, viewType.Name));
+				return null;
 			}
 
 			var viewInstance = Instantiate(this.ViewPrefabLookup[viewType], transform.position, Quaternion.identity, transform).GetComponent<T>();
