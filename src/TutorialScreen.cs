@@ -266,6 +266,9 @@ public class TutorialScreen : MonoBehaviour
         SelectedHexagone = SelectedHex;
         HandImage.sprite = HandNormal;
         SelectedIndex = 0;
+        // A replay or restart begins a new drag, so the hand moves without MouseButton until
+        // TapAndStart.
+        BeginDrag = false;
         SetPosition(SelectedHexagone.Images[SelectedIndex].transform.position);
         Invoke("TapAndStart", 0.35f);
     }
@@ -362,8 +365,10 @@ public class TutorialScreen : MonoBehaviour
     /// </summary>
     public void StopTutorial()
     {
-        // Stops the drag tween and every coroutine, then clears the drawn line.
+        // Stops the drag tween, the pending TapAndStart or StartDrag and every coroutine, then
+        // clears the drawn line.
         iTween.Stop(gameObject);
+        CancelInvoke();
         StopAllCoroutines();
         GameController.obj.LRController.SetVertexCount(0);
         GameController.obj.LRController.ResetPoint();

@@ -94,6 +94,15 @@ public class PackWordLevelTests
     }
 
     [Fact]
+    public void ASwipeWhileTheHowToPlayHandWaitsToTapKeepsItsDragAndEndsTheTutorial()
+    {
+        // The hand shows at 2 s and taps 0.35 s later, while this swipe is still held.
+        var run = Player.Run("wait 2.3\n" + Drag(1, 2, 3) + "wait 1\nshow Canvas/ScoreText\nshow Canvas/PanelTutHowToPlay", "scene", DataWith("\"HintShuffle\": {\"int\": 1}"));
+        Assert.Contains("ScoreText \"Score: 30\"", run.Output);
+        Assert.Contains("inactive: Canvas/PanelTutHowToPlay", run.Output);
+    }
+
+    [Fact]
     public void MapListPlaysTheClickedMap()
     {
         var run = Player.Run("show Canvas/Maps\ndown 300 950\nup\nwait 1\nscene\nshow Canvas/Words", "MapList", DataWith(NoTutorials));
