@@ -93,10 +93,10 @@ public class DailyLevelPanelController : MonoBehaviour
     }
 
     /// <summary>
-    /// Subscriptions are made in Awake but removed here, so after a disable and re-enable this
-    /// panel stops receiving these events.
+    /// Subscriptions are made in Awake and removed here, so a hidden panel keeps up with these
+    /// events.
     /// </summary>
-    void OnDisable()
+    void OnDestroy()
     {
         CalendarController.onMonthChanged -= DisablePlayInteraction;
         DayController.onDayChanged -= CheckPlayInteraction;

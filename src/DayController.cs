@@ -37,10 +37,10 @@ public class DayController : MonoBehaviour
         ResetValues();
     }
 
-    void OnDisable()
+    void OnDestroy()
     {
-        // Handlers are removed on disable but added only in Awake, so a cell that is re-enabled no
-        // longer receives these events.
+        // Handlers are added in Awake and removed here, so a hidden cell keeps up with these
+        // events.
         onDayChanged -= CheckWasSelected;
 
         CalendarController.onMonthChanged -= ResetValues;
@@ -75,8 +75,8 @@ public class DayController : MonoBehaviour
         myCanvasGroup.alpha = 1f;
 
         if ((year.number < DailyLevelManager.instance.now.Year) 
-            || (month.number < DailyLevelManager.instance.now.Month) 
-            || (dayNumber < DailyLevelManager.instance.now.Day))
+            || (year.number == DailyLevelManager.instance.now.Year && month.number < DailyLevelManager.instance.now.Month) 
+            || (year.number == DailyLevelManager.instance.now.Year && month.number == DailyLevelManager.instance.now.Month && dayNumber < DailyLevelManager.instance.now.Day))
         {
             SetPastColor();
         }
@@ -110,8 +110,8 @@ public class DayController : MonoBehaviour
             OnClick();
         }
         else if ((year.number < DailyLevelManager.instance.now.Year) 
-            || (month.number < DailyLevelManager.instance.now.Month) 
-            || (day.number < DailyLevelManager.instance.now.Day))
+            || (year.number == DailyLevelManager.instance.now.Year && month.number < DailyLevelManager.instance.now.Month) 
+            || (year.number == DailyLevelManager.instance.now.Year && month.number == DailyLevelManager.instance.now.Month && day.number < DailyLevelManager.instance.now.Day))
         {
             SetPastColor();
         }

@@ -364,7 +364,7 @@ public class PackScreenGenerator : MonoBehaviour
 
     /// <summary>
     /// Saves a downloaded pack JSON, records the remote version number, then parses it again.
-    /// Buttons are rebuilt only on the home scene; old buttons are not removed here.
+    /// Buttons are rebuilt only on the home scene, in place of the old ones.
     /// </summary>
     public void UpdateDownloadedJSON(string JSONText)
     {
@@ -375,6 +375,7 @@ public class PackScreenGenerator : MonoBehaviour
         ProcessPackJSON();
         if (SceneManager.GetActiveScene().name == "home")
         {
+            PackButtons.ForEach(Destroy);
             GeneratePacks();
         }
     }

@@ -53,8 +53,8 @@ public class TimeDisplay : MonoBehaviour
         if (ConstVariables.Lifes < MAX_LIVES)
         {
             // Restarts the refill clock from the timestamp saved on pause. If that key was never
-            // saved, parsing an empty string throws.
-            lostLifeTimeStamp = System.DateTime.Parse(PlayerPrefs.GetString("DateOfExit"));
+            // saved, the clock starts now.
+            lostLifeTimeStamp = System.DateTime.Parse(PlayerPrefs.GetString("DateOfExit", System.DateTime.Now.ToString()));
         }
     }
     void OnHideUnity(bool isGameShown)

@@ -106,6 +106,20 @@ public class PackWordHomeTests
     }
 
     [Fact]
+    public void TheCalendarStillFollowsTheChosenDayAfterItsPageIsHiddenAndShownAgain()
+    {
+        PlaySession.Start("home", DataWith(", \"DailyCalenderUnlocked\": {\"int\": 1}"));
+        PlaySession.Run("click Canvas/Tabs/Tab5\nwait 0.5");
+        GameObject page = Program.Find(Daily.TrimEnd('/')), today = Program.Find(Daily + "Calendar/Day" + DateTime.Now.Day);
+        Assert.True(page.GetComponent<DailyLevelPanelController>().playButton.interactable);
+        page.SetActive(false);
+        page.SetActive(true);
+        PlaySession.Run("click " + Daily + "Calendar/Day" + (DateTime.Now.Day == 1 ? 2 : 1));
+        Assert.False(page.GetComponent<DailyLevelPanelController>().playButton.interactable);
+        Assert.Equal(0, today.GetComponent<Image>().color.a);
+    }
+
+    [Fact]
     public void AMissingDailyLevelDownloadsBesideTheUnzippedOnesAndPlays()
     {
         string storage = Player.NewDataDir();
@@ -130,12 +144,13 @@ public class PackWordHomeTests
         string animals = shipped.Split('\n').First(line => line.Contains("\"ANIMALS\""));
         File.WriteAllText(Path.Combine(storage, "PackData", "PackJSON.txt"), shipped.Replace(animals, animals + ",\n" + animals.Replace("ANIMALS", "SPORTS")));
         File.WriteAllText(remote, "{\"PackJSONVersionNumber\": \"1.1\"}");
-        string commands = Enter + "show " + Packs + "SPORTS/Title";
+        string commands = Enter + "show " + Packs + "SPORTS/Title\nshow " + Packs.TrimEnd('/');
         var runs = new[] { Player.Run(commands, dataDir: data, environment: ("FIREBASE_STORAGE_DIR", storage)),
             Player.Run(commands, dataDir: data, environment: new[] { ("FIREBASE_STORAGE_DIR", storage), ("UNITY_REMOTE_SETTINGS", remote) }),
             Player.Run(commands, dataDir: data, environment: new[] { ("FIREBASE_STORAGE_DIR", storage), ("UNITY_REMOTE_SETTINGS", remote) }) };
         Assert.Contains("no object: " + Packs + "SPORTS", runs[0].Output);
         Assert.Contains("Title \"SPORTS\"", runs[1].Output);
+        Assert.Single(runs[1].Output.Replace("\r", "").Split('\n'), line => line == "  INTRO");
         Assert.Contains("\"PackJSONVersionNumber\":{\"string\":\"1.1\"}", Prefs(runs[1]));
         Assert.Equal(new[] { false, true, false }, Array.ConvertAll(runs, r => r.Output.Contains("PackData/PackJSON.txt")));
     }
@@ -206,6 +221,15 @@ public class PackWordHomeTests
         Assert.InRange(SimpleNotification.instance.Scheduled[0], 20 * 60 - 5 * 60 - 5, 20 * 60 - 5 * 60 + 5);
         PlaySession.Run("resume");
         Assert.Empty(SimpleNotification.instance.Scheduled);
+    }
+
+    [Fact]
+    public void LivesBelowTheCapWithNoSavedExitTimeRefillFromTheStart()
+    {
+        PlaySession.Start("home", DataWith(", \"GlobleLifes\": {\"int\": 2}"));
+        PlaySession.Run("wait 0.5");
+        Assert.Equal(2, ConstVariables.Lifes);
+        Assert.StartsWith("19 : ", TimeDisplay.NewLifeTime);
     }
 
     [Fact]
