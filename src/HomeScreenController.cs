@@ -635,7 +635,7 @@ public class HomeScreenController : MonoBehaviour
         for (var i = 0; i < 7; i++)
         {
             PanelShareAndGetFreeCoin.Find("Panel/BaseContainer/User" + (i + 1)).GetComponent<Image>()
-                .color = i < MyGetReward
+                .color = i < NumberOfSharing
                     ? new Color(80 / 255f, 226 / 255f, 68 / 255f)
                     : Color.white;
             PanelShareAndGetFreeCoin.Find("Panel/BaseContainer/User" + (i + 1) + "/Number").GetComponent<Text>()

@@ -20,10 +20,10 @@ public class LanguageManager : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
 
-        // This runs even when the duplicate is being destroyed, so instance ends up on the newest
-        // copy, not the one kept alive.
+        // Only the copy kept alive gets here, so instance stays on it.
         instance = this;
     }
 

@@ -142,6 +142,12 @@ public class TabController : MonoBehaviour
             iTween.ValueTo(TabNames[NewSelectedIndex].gameObject, iTween.Hash("from", 0, "to", 1, "time", Speed,
                 "easetype", iTween.EaseType.linear, "onupdatetarget", gameObject, "onupdate", "NewSelectedTextColorChanges"));
 
+            iTween.ValueTo(TabNamesImage[OldSelectedIndex].gameObject, iTween.Hash("from", 1, "to", 0, "time", Speed,
+                "easetype", iTween.EaseType.linear, "onupdatetarget", gameObject, "onupdate", "OldSelectedTextImageColorChanges"));
+
+            iTween.ValueTo(TabNamesImage[NewSelectedIndex].gameObject, iTween.Hash("from", 0, "to", 1, "time", Speed,
+                "easetype", iTween.EaseType.linear, "onupdatetarget", gameObject, "onupdate", "NewSelectedTextImageColorChanges"));
+
             iTween.ValueTo(TabIconsRect[OldSelectedIndex].gameObject, iTween.Hash("from", -10f, "to", -17, "time", Speed,
                 "easetype", iTween.EaseType.linear, "onupdatetarget", gameObject, "onupdate", "OldSelectedIconPositionChanges"));
 
