@@ -232,4 +232,27 @@ public class OneLineTests
         Assert.Single(level.Lines);
         Assert.Equal(JsonUtility.ToJson(level), JsonUtility.ToJson(Saved(run, "again")));
     }
+
+    [Fact]
+    public void EditorSavesAndClearsEveryLineOfATriangle()
+    {
+        string line = Tool("(create linear curve)");
+        var run = Editor(line + Click(348, 768) + Click(732, 768) + line + Click(732, 768) + Click(540, 1152) + line + Click(540, 1152) + Click(348, 768) +
+            Save("triangle") + $"click {E}Editor/button (clear)\nwait 0.1\nshow OneLineCurve");
+        Assert.Equal(3, Saved(run, "triangle").Lines.Count);
+        Assert.Contains("> show OneLineCurve\nno object", run.Output);
+    }
+
+    [Fact]
+    public void EditorSplitKeepsTheLinesOnItsPointsAndLoadsTheChainBack()
+    {
+        string cycle = string.Concat(Enumerable.Repeat($"click {E}Load/button (level cycle) (right)\n", 10));
+        var run = Editor(SplineAcross + Click(732, 1152) + Tool("(create linear curve)") + Click(348, 960) + Click(732, 1152) +
+            Tool("(split spline)") + Click(540, 960) + Save("split") + $"click {E}Editor/button (clear)\nclick {E}Editor/button (load)\n" +
+            $"{cycle}click {E}Load/button (load)\nclick {E}Load/button (close)\n" + Save("again"));
+        var split = Saved(run, "split");
+        Assert.Single(split.Lines);
+        Assert.Equal(new[] { (1, -1), (-1, 0) }, split.Splines.Select(s => (s.SplineNext, s.SplinePrevious)));
+        Assert.Equal(JsonUtility.ToJson(split), JsonUtility.ToJson(Saved(run, "again")));
+    }
 }

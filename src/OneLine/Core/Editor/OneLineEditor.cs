@@ -151,10 +151,12 @@ namespace OneLine.Core.Editor
             OneLineLevelData level = JsonUtility.FromJson<OneLineLevelData>(input.ToString());
             // Each saved spline needs Anchors, HandlesLeft and HandlesRight lists of equal length,
             // because they are read with the same index i.
+            List<OneLineCubicBezierSpline> newSplines = new List<OneLineCubicBezierSpline>();
             foreach(OneLineSplineData spline in level.Splines)
             {
                 // create spline
                 OneLineCubicBezierSpline newSpline = OneLineCubicBezierSpline.Create();
+                newSplines.Add(newSpline);
                 for(int i = 0; i < spline.Anchors.Count; i++)
                 {
                     Vector3 anchor = spline.Anchors[i];
@@ -176,6 +178,13 @@ namespace OneLine.Core.Editor
                 OneLineEditorCurveRenderer.Create(newSpline, .1f, 12);
                 // Selecting every loaded spline in turn leaves the last one selected.
                 OnSplineSelected(newSpline);
+            }
+
+            // chain the splines as saved, once every spline exists
+            for (int i = 0; i < newSplines.Count; i++)
+            {
+                if (level.Splines[i].SplineNext >= 0) newSplines[i].Next = newSplines[level.Splines[i].SplineNext];
+                if (level.Splines[i].SplinePrevious >= 0) newSplines[i].Previous = newSplines[level.Splines[i].SplinePrevious];
             }
 
             // load lines into level
@@ -440,7 +449,8 @@ namespace OneLine.Core.Editor
             EditorView.SelectEditorTool(GetTool<OneLineEditorSelectTool>());
 
             // remove control points associated with the curve being split and the curve itself
-            foreach (OneLineEditorControlPoint staleControlPoint in GetControlPointsForCurve(spline))
+            List<OneLineEditorControlPoint> stalecontrolpoints = GetControlPointsForCurve(spline);
+            foreach (OneLineEditorControlPoint staleControlPoint in stalecontrolpoints)
             {
                 staleControlPoint.OnControlPointMoved -= OnControlPointMoved;
                 ControlPoints.Remove(staleControlPoint);
@@ -497,6 +507,11 @@ namespace OneLine.Core.Editor
                 controlpoint.HandleLeft = ts.ControlPoints[j].HandleLeft;
                 controlpoint.HandleRight = ts.ControlPoints[j].HandleRight;
                 controlpoint.RegisterCurve(ts, j);
+                // the new point takes over the other curves (lines, chained splines) its old point ended
+                foreach (OneLineEditorControlPoint stale in stalecontrolpoints)
+                    if (stale.Anchor == controlpoint.Anchor)
+                        foreach (OneLineEditorControlPointReference cpr in stale.ControlPointReferences)
+                            if (cpr.Curve != spline) controlpoint.RegisterCurve(cpr.Curve, cpr.ControlPointIndex);
                 controlpoint.OnControlPointMoved += OnControlPointMoved;
                 // Split points start in Broken handle mode so their handles stay where the split
                 // put them until the designer picks another mode.
@@ -993,15 +1008,19 @@ namespace OneLine.Core.Editor
             HashSet<OneLineCurve> curves = new HashSet<OneLineCurve>();
             foreach (OneLineEditorControlPoint cp in ControlPoints)
             {
-                var spline = GetCurveFromControlPoint<OneLineCubicBezierSpline>(cp);
-                if (spline != null)
+                // every curve of the point, as one point can end several lines
+                foreach (OneLineEditorControlPointReference cpr in cp.ControlPointReferences)
                 {
-                    curves.Add(spline);
-                }
-                var line = GetCurveFromControlPoint<OneLineLinearCurve>(cp);
-                if (line != null)
-                {
-                    curves.Add(line);
+                    var spline = cpr.Curve.GetComponent<OneLineCubicBezierSpline>();
+                    if (spline != null)
+                    {
+                        curves.Add(spline);
+                    }
+                    var line = cpr.Curve.GetComponent<OneLineLinearCurve>();
+                    if (line != null)
+                    {
+                        curves.Add(line);
+                    }
                 }
 
                 // Points are unhooked before Destroy, which only takes effect at the end of the
@@ -1046,15 +1065,19 @@ namespace OneLine.Core.Editor
             HashSet<OneLineLinearCurve> lines = new HashSet<OneLineLinearCurve>();
             foreach (OneLineEditorControlPoint cp in ControlPoints)
             {
-                var spline = GetCurveFromControlPoint<OneLineCubicBezierSpline>(cp);
-                if (spline != null)
+                // every curve of the point, as one point can end several lines
+                foreach (OneLineEditorControlPointReference cpr in cp.ControlPointReferences)
                 {
-                    splines.Add(spline);
-                }
-                var line = GetCurveFromControlPoint<OneLineLinearCurve>(cp);
-                if (line != null)
-                {
-                    lines.Add(line);
+                    var spline = cpr.Curve.GetComponent<OneLineCubicBezierSpline>();
+                    if (spline != null)
+                    {
+                        splines.Add(spline);
+                    }
+                    var line = cpr.Curve.GetComponent<OneLineLinearCurve>();
+                    if (line != null)
+                    {
+                        lines.Add(line);
+                    }
                 }
             }
 
