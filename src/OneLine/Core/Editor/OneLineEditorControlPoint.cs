@@ -113,15 +113,13 @@ namespace OneLine.Core.Editor
 		public OneLineEditorControlPoint.HandlePositionBehaviour HandlePositioningBehaviour { get { return m_HandlePositioningBehaviour; } set { m_HandlePositioningBehaviour = value; } }
 		
 		/// <summary>
-		/// Hooks up handle drags before any input can arrive, then builds the handle lines and the
+		/// Hooks up handle drag starts (OnEnable the moves) before any input can arrive, then builds the handle lines and the
 		/// anchor image as children of this point.
 		/// </summary>
 		private void Awake()
 		{
-			m_HandleLeft.OnDragMove += OnHandleLeftDrag;
 			m_HandleLeft.OnDragStart += OnHandleLeftDragStart;
 			
-			m_HandleRight.OnDragMove += OnHandleRightDrag;
 			m_HandleRight.OnDragStart += OnHandleRightDragStart;
 			
 			// Control Points
@@ -345,9 +343,15 @@ namespace OneLine.Core.Editor
 		}
 		
 		/// <summary>
-		/// Only the move events are unsubscribed here; the drag-start subscriptions made in Awake
-		/// stay attached.
+		/// The move events are hooked up while the point is enabled; the drag-start subscriptions
+		/// made in Awake stay attached.
 		/// </summary>
+		void OnEnable()
+		{
+			m_HandleLeft.OnDragMove += OnHandleLeftDrag;
+			m_HandleRight.OnDragMove += OnHandleRightDrag;
+		}
+		
 		void OnDisable()
 		{				
 			// Handles

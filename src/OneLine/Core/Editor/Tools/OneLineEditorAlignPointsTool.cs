@@ -58,8 +58,8 @@ namespace OneLine.Core.Editor.Tools
 		private OneLineEditorControlPoint PointToMove { get; set; }
 		private void OnSelectedControlPoint(OneLineEditorControlPoint controlpoint)
 		{
-			// The first click marks the point yellow; the second reports the pair. PointToMove is
-			// not cleared afterwards, so a later click pairs with the same first point again.
+			// The first click marks the point yellow; the second reports the pair and clears
+			// PointToMove, so a later click starts a new pair.
 			if(PointToMove == null)
 			{
 				PointToMove = controlpoint;
@@ -70,6 +70,7 @@ namespace OneLine.Core.Editor.Tools
 				PointToMove.SetAnchorColor(OneLineEditorControlPoint.AnchorColorDefault);
 				if(OnSelectedControlPointForMerger != null)
 					OnSelectedControlPointForMerger(PointToMove, controlpoint);
+				PointToMove = null;
 			}
 		}
 		

@@ -80,8 +80,8 @@ namespace OneLine.Core.Editor.Tools
             point.OnDeselected();
             ControlPoints.Add(point);
 
-            // Only the first two points are used, so every click from the third on rebuilds and
-            // reports a spline between the same first two points.
+            // Two points make a spline; the list then starts again, so the next two clicks make
+            // another one.
             if (ControlPoints.Count >= 2)
             {
                 var spline = OneLineCubicBezierSpline.Create(new[] 
@@ -91,6 +91,7 @@ namespace OneLine.Core.Editor.Tools
                 });
                 OneLineEditorCurveRenderer.Create(spline, 0.1f, 12);
                 OnSplineCreated?.Invoke(this, spline, ControlPoints[0], ControlPoints[1]);
+                ControlPoints.Clear();
             }
         }
     }
