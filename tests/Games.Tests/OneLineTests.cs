@@ -121,10 +121,34 @@ public class OneLineTests
         Assert.NotNull(curves[3].GetComponent<OneLineDrawableSegment>());
 
         shape.Reset();
+        // Only D to C drawn since the reset: undo starts over with every curve open.
+        PlaySession.Run("down 540 1536\nmove 540 1450\nmove 540 1248\nup");
+        shape.Undo();
+        PlaySession.Run("wait 0.1");
+        Assert.All(curves, x => Assert.False(x.Complete));
+        Assert.All(curves, x => Assert.NotNull(x.GetComponent<OneLineDrawableSegment>()));
         PlaySession.Run(DtoCtoA + "move 320 768\nmove 828 768\nmove 770 864\nmove 540 1248\nup");
         Assert.Equal(1, complete);
         Assert.Equal(1, failed);
         Assert.All(curves, x => Assert.True(x.Complete));
+    }
+
+    [Fact]
+    public void LettingGoOfAStrokeReoffersTheOtherCurvesFromTheLastCompletedOne()
+    {
+        PlaySession.Start("OneLine");
+        // A tail X to P, then a line and an arch both from P to Q.
+        Vector3 x = new Vector3(-2, 0), p = new Vector3(-1, 0), q = new Vector3(1, 0);
+        OneLineCurve line = OneLineLinearCurve.Create(p, q);
+        OneLineCurve arch = OneLineCubicBezierSpline.Create(new[] { OneLineCubicBezierSplineControlPoint.Create(p, p, p + Vector3.up * 1.5f),
+            OneLineCubicBezierSplineControlPoint.Create(q, q + Vector3.up * 1.5f, q) });
+        OneLineDrawableShapeController.Create(new[] { OneLineLinearCurve.Create(x, p), line, arch });
+
+        // X to P, up the arch and let go there, then the line from Q: Q doesn't touch the tail.
+        PlaySession.Run("down 156 960\nmove 190 960\nmove 270 960\nmove 348 960\nmove 359 1038\nmove 431 1141\nup\n" +
+            "down 732 960\nmove 700 960\nmove 540 960\nmove 348 960\nup");
+        Assert.True(arch.GetComponent<OneLineDrawableSegment>() != null);
+        Assert.False(line.Complete);
     }
 
     // ---- the level editor: world point (x, y) is screen (540 + 192x, 960 + 192y) until zoomed or panned ----

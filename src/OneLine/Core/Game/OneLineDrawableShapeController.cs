@@ -462,7 +462,7 @@ namespace OneLine.Core.Game
 
 				if (newSegment != null)
 				{
-					newSegment.SetContinued(currentHistoryFrame.Curve, Direction);
+					newSegment.SetContinued(currentHistoryFrame.Curve, currentHistoryFrame.Direction);
 
 					newSegment.OnDrawBegin += this.OnDrawableSegmentBegin;
 					newSegment.OnDrawEnd += this.OnDrawableSegmentEnd;
@@ -505,7 +505,7 @@ namespace OneLine.Core.Game
 			}
 
 			// Started here, the segment is the place to redraw from. The lines open before it get
-			// new drawers that continue from start.Curve.
+			// new drawers that continue from the last completed curve.
 			start.OnDrawBegin += this.OnDrawableSegmentBegin;
 
 			var drawers = FindObjectsOfType<OneLineDrawableSegment>();
@@ -546,7 +546,7 @@ namespace OneLine.Core.Game
 
 				OneLineDrawableSegment newSegment = curve.AddDrawableSegment($"reset from {start.name}");
 
-				newSegment.SetContinued(start.Curve, Direction);
+				newSegment.SetContinued(CurveHistory[CurveHistory.Count - 1].Curve, CurveHistory[CurveHistory.Count - 1].Direction);
 
 				newSegment.OnDrawBegin += this.OnDrawableSegmentBegin;
 				newSegment.OnDrawEnd += this.OnDrawableSegmentEnd;
@@ -560,6 +560,7 @@ namespace OneLine.Core.Game
 
 			RemoveAllDrawerComponents();
 			Potentials = new List<OneLineCurve>();
+			CurveHistory.Clear();
 
 			foreach (OneLineCurve curve in Curves)
 			{
