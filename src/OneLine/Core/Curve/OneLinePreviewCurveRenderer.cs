@@ -81,5 +81,10 @@ namespace OneLine.Core.Curve
 		{
 			LineMaterial.color = color;
 		}
+
+		void OnDestroy()
+		{
+			Destroy(LineMaterial);
+		}
 	}
 }

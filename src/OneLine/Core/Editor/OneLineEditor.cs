@@ -230,6 +230,12 @@ namespace OneLine.Core.Editor
                 newtemplatesprite.name = template.name;
                 OnEditorSettingsViewImageConfigured(newtemplatesprite, level.LevelEditorData.TemplateScale, level.LevelEditorData.TemplateAlpha);
             }
+            else if (EditorTemplateRenderer != null)
+            {
+                // a level without a template drops the one shown before
+                Destroy(EditorTemplateRenderer.gameObject);
+                EditorTemplateRenderer = null;
+            }
 
             // set line rendering defaults
             OnEditorSettingsViewLineAlphaConfigured(level.LevelEditorData.LineAlpha);

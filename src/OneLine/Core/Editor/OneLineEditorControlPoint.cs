@@ -210,7 +210,7 @@ namespace OneLine.Core.Editor
 		private Image CreateLine(Vector3 handle, string name = "handle_line_renderer")
 		{
 			// Line
-			var lineRenderer = Utils.GameObjectUtils.Create("handle_line_renderer", Vector3.zero).AddComponent<Image>();
+			var lineRenderer = Utils.GameObjectUtils.Create(name, Vector3.zero).AddComponent<Image>();
 			lineRenderer.color = ControlPointRendererColorLine;
 			lineRenderer.raycastTarget = false;
 			lineRenderer.transform.SetParent(this.transform);

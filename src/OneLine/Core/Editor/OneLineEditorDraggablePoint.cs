@@ -40,7 +40,7 @@ namespace OneLine.Core.Editor
 			Offset = Camera.main.ScreenToWorldPoint(eventData.position) - this.transform.position;
 
 			if(OnDragStart != null)
-				OnDragStart(this, eventData.position);
+				OnDragStart(this, Camera.main.ScreenToWorldPoint(eventData.position) - Offset);
 		}
 		
 		public virtual void OnDrag (PointerEventData eventData)
@@ -57,7 +57,7 @@ namespace OneLine.Core.Editor
 		public virtual void OnEndDrag(PointerEventData eventData)
 		{
 			if(OnDragEnd != null)
-				OnDragEnd(this, eventData.position);
+				OnDragEnd(this, Camera.main.ScreenToWorldPoint(eventData.position) - Offset);
 		}
 	}
 }

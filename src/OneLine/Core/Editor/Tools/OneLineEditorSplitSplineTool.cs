@@ -75,11 +75,10 @@ namespace OneLine.Core.Editor.Tools
             if (!viewInput.IsPositionValid(input))
                 c = Color.clear;
 
-            // A spline hit turns the cursor green even outside the valid area, because it
-            // overrides the clear colour set above.
+            // A spline hit turns the cursor green, but only inside the valid area.
             if (Physics.Raycast(Camera.main.ScreenPointToRay(input), out SplineCast))
             {
-                if (SelectedSpline(SplineCast.transform.gameObject, out var splineComp))
+                if (viewInput.IsPositionValid(input) && SelectedSpline(SplineCast.transform.gameObject, out var splineComp))
                 {
                     c = Color.green;
                 }
