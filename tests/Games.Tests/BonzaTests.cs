@@ -43,7 +43,8 @@ public class BonzaTests
     public void TutorialMoveJoinsTheBlocksAndCompletesLevelOne()
     {
         // The tutorial starts on the moving block's tile and ends where that tile joins its partner.
-        var run = Player.Run("show\ndown Tutorial\nwait 1\nmove Tutorial\nup\nwait 2\nshow", "BonzaGame");
+        // The seed scatters the blocks so that the joined block fits the drag area.
+        var run = Player.Run("show\ndown Tutorial\nwait 1\nmove Tutorial\nup\nwait 2\nshow", "BonzaGame", null, ("UNITY_RANDOM_SEED", "1"));
         string before = run.Output.Substring(0, run.Output.IndexOf("> down"));
         string after = run.Output.Substring(run.Output.LastIndexOf("> show"));
         Assert.Contains("TilePlaceholder(Clone)", before);
