@@ -181,16 +181,16 @@ namespace WordStacks.Core.Game
                     if (cell.Char == w[0])
                     {
                         List<int> sameHorizontal = new List<int>();
-                        WordStacksGridCoordinate2D NotConfigDebugICoordinate = cell.Coordinate;
+                        WordStacksGridCoordinate2D coordinate = cell.Coordinate;
                        
                         // Collects up to w.Length characters and stops at the first empty
                         // coordinate. A shorter run then fails the equality test below.
                         for (int i = 0; i < w.Length; i++)
                         {
-                            if(Grid.GridLookup.TryFetch(NotConfigDebugICoordinate, out WordStacksGridCell rel))
+                            if(Grid.GridLookup.TryFetch(coordinate, out WordStacksGridCell rel))
                             {
                                 sameHorizontal.Add(rel.Char);
-                                NotConfigDebugICoordinate += WordStacksGridCoordinate2D.Right;
+                                coordinate += WordStacksGridCoordinate2D.Right;
                             }
                             else
                             {
@@ -206,14 +206,14 @@ namespace WordStacks.Core.Game
 
                         
                         List<int> sameVertical = new List<int>();
-                        NotConfigDebugICoordinate = cell.Coordinate;
+                        coordinate = cell.Coordinate;
                         
                         for (int i = 0; i < w.Length; i++)
                         {
-                            if(Grid.GridLookup.TryFetch(NotConfigDebugICoordinate, out WordStacksGridCell rel))
+                            if(Grid.GridLookup.TryFetch(coordinate, out WordStacksGridCell rel))
                             {
                                 sameVertical.Add(rel.Char);
-                                NotConfigDebugICoordinate += WordStacksGridCoordinate2D.Up;
+                                coordinate += WordStacksGridCoordinate2D.Up;
                             }
                             else
                             {
