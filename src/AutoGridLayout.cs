@@ -30,19 +30,19 @@ public class AutoGridLayout : GridLayoutGroup
 			// Non-positive counts are treated as 1.
 			if(dividend <= 0)
 				dividend = 1;
-			divisor = Mathf.Max(1, Mathf.CeilToInt(transform.childCount / (float)dividend));
+			divisor = Mathf.Max(1, Mathf.CeilToInt(transform.childCount / dividend));
 		} 
 		else 
 		{
 			divisor = m_Row;
 			if(divisor <= 0)
 				divisor = 1;
-			dividend = Mathf.Max(1, Mathf.CeilToInt(transform.childCount / (float)divisor));
+			dividend = Mathf.Max(1, Mathf.CeilToInt(transform.childCount / divisor));
 		}
 
 		var newSizeHeight = rectTransform.rect.height - ((divisor - 1) * spacing.y) - (padding.top + padding.bottom);
 		var newSizeWidth = rectTransform.rect.width - ((dividend - 1) * spacing.x) - (padding.right + padding.left);
-		var newSize = new Vector2(newSizeWidth / (float)dividend, newSizeHeight / (float)divisor);
+		var newSize = new Vector2(newSizeWidth / dividend, newSizeHeight / divisor);
 		cellSize = newSize;
 	}
 }

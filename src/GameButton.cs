@@ -106,7 +106,7 @@ public class GameButton : MonoBehaviour
         {
             if(Y <= NumberOfColoumns)
             {
-                return ((float)XCalculator) * ((float)(NumberOfColoumns - 1));
+                return XCalculator * (NumberOfColoumns - 1);
             }
         }
 
@@ -134,7 +134,7 @@ public class GameButton : MonoBehaviour
         }
 
 
-        return ((float)(((float)(Y - 1)) * ((float)XCalculator)) + GetComponent<RectTransform>().sizeDelta.x / 2);
+        return (Y - 1) * XCalculator + GetComponent<RectTransform>().sizeDelta.x / 2;
     }
 
 }
