@@ -22,27 +22,27 @@ public class AutoGridLayout : GridLayoutGroup
 	{
 		base.CalculateLayoutInputHorizontal();
 
-		float dividend = -1;
-		float divisor = -1;
+		float columns = -1;
+		float rows = -1;
 		if (m_IsColumn) 
 		{		
-			dividend = m_Column;
+			columns = m_Column;
 			// Non-positive counts are treated as 1.
-			if(dividend <= 0)
-				dividend = 1;
-			divisor = Mathf.Max(1, Mathf.CeilToInt(transform.childCount / dividend));
+			if(columns <= 0)
+				columns = 1;
+			rows = Mathf.Max(1, Mathf.CeilToInt(transform.childCount / columns));
 		} 
 		else 
 		{
-			divisor = m_Row;
-			if(divisor <= 0)
-				divisor = 1;
-			dividend = Mathf.Max(1, Mathf.CeilToInt(transform.childCount / divisor));
+			rows = m_Row;
+			if(rows <= 0)
+				rows = 1;
+			columns = Mathf.Max(1, Mathf.CeilToInt(transform.childCount / rows));
 		}
 
-		var newSizeHeight = rectTransform.rect.height - ((divisor - 1) * spacing.y) - (padding.top + padding.bottom);
-		var newSizeWidth = rectTransform.rect.width - ((dividend - 1) * spacing.x) - (padding.right + padding.left);
-		var newSize = new Vector2(newSizeWidth / dividend, newSizeHeight / divisor);
+		var newSizeHeight = rectTransform.rect.height - ((rows - 1) * spacing.y) - (padding.top + padding.bottom);
+		var newSizeWidth = rectTransform.rect.width - ((columns - 1) * spacing.x) - (padding.right + padding.left);
+		var newSize = new Vector2(newSizeWidth / columns, newSizeHeight / rows);
 		cellSize = newSize;
 	}
 }
