@@ -62,8 +62,7 @@ public static class SceneKit
     /// <summary>A screen-space overlay canvas covering the 1080x1920 screen (its position is the screen's centre).</summary>
     public static RectTransform Canvas(string name = "Canvas")
     {
-        var rt = UI(name, null, Screen.width / 2f, Screen.height / 2f, Screen.width, Screen.height, typeof(Canvas));
-        return rt;
+        return UI(name, null, Screen.width / 2f, Screen.height / 2f, Screen.width, Screen.height, typeof(Canvas));
     }
 
     public static Text Text(Transform parent, string name, string text = "", float x = 0, float y = 0, float width = 300, float height = 80)
