@@ -65,7 +65,7 @@ namespace UnityEngine
         {
             var cam = Camera.main;
             if (cam == null) return null;
-            return Physics2D.HitsAt(cam.ScreenToWorldPoint(screen), ~(1 << 2)).FirstOrDefault()?.gameObject;
+            return Physics2D.HitsAt(cam.ScreenToWorldPoint(screen), Physics2D.DefaultRaycastLayers).FirstOrDefault()?.gameObject;
         }
 
         static void SendMouse(GameObject go, string message)
