@@ -26,8 +26,7 @@ public class SelectGameTests
     {
         var run = Player.Run("click Canvas/Games/1/GameButton2(Clone)\nscene");
         Assert.Contains("DevToDev event: Bonza", run.Output);
-        // Until the game's own scene is built its load is logged as an error, and the picker stays.
-        Assert.True(run.Output.Contains("> scene\nBonzaHome") || run.Output.Contains("Scene 'BonzaHome' couldn't be loaded"), run.Output);
+        Assert.Contains("> scene\nBonzaHome", run.Output);
     }
 
     [Fact]

@@ -1,5 +1,5 @@
 // The service controllers that the SelectGame scene makes: ads, billing, analytics, cloud downloads,
-// push and sharing. No screen calls them yet, so they run in a play session in this process.
+// push and sharing, called directly in a play session in this process.
 using System;
 using System.Collections.Generic;
 using System.IO;
