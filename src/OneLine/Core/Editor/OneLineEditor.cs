@@ -5,7 +5,6 @@ namespace OneLine.Core.Editor
     using OneLine.Core.Editor.Tools;
     using OneLine.Core.Game;
     using OneLine.Core.UI;
-    using OneLine.Core.Utilities;
     using System.Collections.Generic;
     using System.Linq;
     using UnityEngine;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using OneLine.Core.UI;
-using OneLine.Exceptions;
 
 namespace OneLine.Core.Editor.Tools
 {
