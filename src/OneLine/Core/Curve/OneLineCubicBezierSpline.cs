@@ -76,7 +76,7 @@ namespace OneLine.Core.Curve
             // last point.
             float lt = t * (ControlPoints.Count - 1);
             int index = (int)lt;
-            int index0 = IntExtensions.Clamp((int)index, 0, ControlPoints.Count - 1);
+            int index0 = IntExtensions.Clamp(index, 0, ControlPoints.Count - 1);
             int index1 = Mathf.Clamp(index0 + 1, 0, ControlPoints.Count - 1);
 
             index0 = IntExtensions.Clamp((int)(t * (ControlPoints.Count - 1)), 0, ControlPoints.Count - 1);
@@ -133,7 +133,7 @@ namespace OneLine.Core.Curve
         {
             float lt = t * (ControlPoints.Count - 1);
             int index = (int)lt;
-            int index0 = IntExtensions.Clamp((int)index, 0, ControlPoints.Count - 1);
+            int index0 = IntExtensions.Clamp(index, 0, ControlPoints.Count - 1);
             int index1 = Mathf.Clamp(index0 + 1, 0, ControlPoints.Count - 1);
 
             Vector3 p0 = ControlPoints[index0].Anchor;
@@ -162,7 +162,7 @@ namespace OneLine.Core.Curve
         {
             float lt = t * (ControlPoints.Count - 1);
             int index = (int)lt;
-            int index0 = IntExtensions.Clamp((int)index, 0, ControlPoints.Count - 1);
+            int index0 = IntExtensions.Clamp(index, 0, ControlPoints.Count - 1);
             int index1 = Mathf.Clamp(index0 + 1, 0, ControlPoints.Count - 1);
             Vector3 p0 = ControlPoints[index0].Anchor;
             Vector3 p1 = ControlPoints[index0].HandleRight;
@@ -201,7 +201,7 @@ namespace OneLine.Core.Curve
             {
                 // The step comes from the integer counter, so the last sample is exactly t=1
                 // without float drift.
-                float step = (float)(cntPoint + 1) / (float)Resolution;
+                float step = (float)(cntPoint + 1) / Resolution;
                 var evaluated = Evaluate(step);
                 Gizmos.DrawLine(prev, evaluated);
                 prev = evaluated;

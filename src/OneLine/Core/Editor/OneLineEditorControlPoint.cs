@@ -55,12 +55,12 @@ namespace OneLine.Core.Editor
 		public Vector2 Anchor { get { return this.transform.position; } }
         public Vector2 HandleLeft
         {
-            get { return (Vector2)m_HandleLeft.transform.position; }
+            get { return m_HandleLeft.transform.position; }
             set { m_HandleLeft.transform.position = value; UpdateHandleLines(); }
         }
         public Vector2 HandleRight
         {
-            get { return (Vector2)m_HandleRight.transform.position; }
+            get { return m_HandleRight.transform.position; }
             set { m_HandleRight.transform.position = value; UpdateHandleLines(); }
         }
 
