@@ -184,8 +184,7 @@ namespace OneLine.Core.Curve
         private Vector3 PointOnSegment(Vector3 start, Vector3 end, float t)
         {
             // The result always has z = 0.
-            Vector3 result = new Vector3((end.x - start.x) * t + start.x, (end.y - start.y) * t + start.y);
-            return result;
+            return new Vector3((end.x - start.x) * t + start.x, (end.y - start.y) * t + start.y);
         }
 
         public override void Remove(int index)

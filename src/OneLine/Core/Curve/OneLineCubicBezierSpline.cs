@@ -81,7 +81,6 @@ namespace OneLine.Core.Curve
 
             index0 = IntExtensions.Clamp((int)(t * (ControlPoints.Count - 1)), 0, ControlPoints.Count - 1);
             float step = 1f / (ControlPoints.Count - 1);
-            float map = MathUtils.Map(t, 0f, 1f, 0f, t * (ControlPoints.Count - 1));
             float ut = MathUtils.Map(t, step * index0, step * (index0 + 1), 0f, 1f);
             return CubicBezier.Evaluate(ControlPoints[index0].Anchor, ControlPoints[index0].HandleRight, ControlPoints[index1].HandleLeft, ControlPoints[index1].Anchor, ut);
         }
@@ -155,8 +154,7 @@ namespace OneLine.Core.Curve
             }
             controlPoints[index].TransformHandleRight.position = result[1];
 
-            var newSpline = Create(controlPoints);
-            return newSpline;
+            return Create(controlPoints);
         }
         public OneLineCubicBezierSpline SplitRight(float t)
         {
@@ -187,8 +185,7 @@ namespace OneLine.Core.Curve
             // shape.
             controlPoints[1].TransformHandleLeft.position = result[1];
 
-            var newSpline = Create(controlPoints);
-            return newSpline;
+            return Create(controlPoints);
         }
         protected virtual void OnDrawGizmos()
         {

@@ -1122,8 +1122,7 @@ namespace OneLine.Core.Editor
             foreach (OneLineLinearCurve line in lines)
             {
                 // convert line control data to level data
-                OneLineLineData linedata = new OneLineLineData { P0 = line.P0, P1 = line.P1 };
-                level.Lines.Add(linedata);
+                level.Lines.Add(new OneLineLineData { P0 = line.P0, P1 = line.P1 });
             }
 
             // convert editor information to raw data

@@ -242,8 +242,7 @@ namespace OneLine.Core.Editor
 		
 		public void RegisterCurve(OneLineCurve curve, int controlPointIndex)
 		{
-			var controlPoint = new OneLineEditorControlPointReference { Curve = curve, ControlPointIndex = controlPointIndex };
-			ControlPointReferences.Add(controlPoint);
+			ControlPointReferences.Add(new OneLineEditorControlPointReference { Curve = curve, ControlPointIndex = controlPointIndex });
 		}
 		
 		/// <summary>

@@ -417,7 +417,6 @@ namespace OneLine.Core.Game
 			/// remove the last history frame...
 			CurveHistory.RemoveAt(CurveHistory.Count - 1);
 
-			var drawers = FindObjectsOfType<OneLineDrawableSegment>();
 			foreach (OneLineCurve curve in Curves)
 			{
 				OneLineDrawableSegment drawer = curve.GetComponent<OneLineDrawableSegment>();

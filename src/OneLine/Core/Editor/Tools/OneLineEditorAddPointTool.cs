@@ -46,9 +46,6 @@ namespace OneLine.Core.Editor.Tools
 			if(!IsToolActive)
 				return;
 
-            Vector3 position = Camera.main.ScreenToWorldPoint(input);
-            position.z = 0;
-
             Color cursorColor = Color.white;
 			// Over an invalid area the cursor becomes fully transparent instead of being hidden.
 			if(!EditorView.GetComponent<OneLineEditorViewInput>().IsPositionValid(input))

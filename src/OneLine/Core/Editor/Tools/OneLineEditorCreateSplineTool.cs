@@ -52,8 +52,6 @@ namespace OneLine.Core.Editor.Tools
 
         public override void OnMouseInputMove(Vector3 input)
         {
-            Vector3 p = Camera.main.ScreenToWorldPoint(input);
-            p.z = 0;
             Color c = Color.white;
             var viewInput = EditorView.GetComponent<OneLineEditorViewInput>();
             // Outside the valid area the cursor is drawn fully transparent instead of being

@@ -65,9 +65,6 @@ namespace OneLine.Core.Editor.Tools
             if (!IsToolActive)
                 return;
 
-            var p = Camera.main.ScreenToWorldPoint(input);
-            p.z = 0;
-
             // Cursor colour shows state: red off any spline, green over a spline, clear outside
             // the valid area.
             Color c = Color.red;
