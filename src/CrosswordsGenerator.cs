@@ -157,12 +157,11 @@ public class CrosswordsGenerator
             currentAttemptCrossWordsList.Add(new CrossedWord(shuffledWordsList[0]));
             shuffledWordsList.RemoveAt(0);
             
-            // right/up hold the minimum X/Y and left/down the maximum X/Y of the layout, despite
-            // the names. The first word is laid out horizontally from the origin.
-            int right = 0;
-            int left = currentAttemptCrossWordsList[0].Size - 1;
-            int up = 0;
-            int down = 0;
+            // The layout's bounding box. The first word is laid out horizontally from the origin.
+            int minX = 0;
+            int maxX = currentAttemptCrossWordsList[0].Size - 1;
+            int minY = 0;
+            int maxY = 0;
 
             // Limits retries to n squared, so words that never fit cannot loop forever; with n = 1
             // only one try is made.
@@ -255,12 +254,12 @@ public class CrosswordsGenerator
                         currentAttemptCrossWordsList[i] = value;
                     }
                     
-                    right = Mathf.Min(right, need.StartingPosition.X);
-                    up = Mathf.Min(up, need.StartingPosition.Y);
-                    left = Mathf.Max(left, need.WordDirection == CrossedWord.Direction.Horizontal
+                    minX = Mathf.Min(minX, need.StartingPosition.X);
+                    minY = Mathf.Min(minY, need.StartingPosition.Y);
+                    maxX = Mathf.Max(maxX, need.WordDirection == CrossedWord.Direction.Horizontal
                         ? need.StartingPosition.X + need.Size - 1
                         : need.StartingPosition.X);
-                    down = Mathf.Max(down, need.WordDirection == CrossedWord.Direction.Vertical
+                    maxY = Mathf.Max(maxY, need.WordDirection == CrossedWord.Direction.Vertical
                         ? need.StartingPosition.Y + need.Size - 1
                         : need.StartingPosition.Y);
                     shuffledWordsList.RemoveAt(index);
@@ -277,18 +276,18 @@ public class CrosswordsGenerator
 
             // Diagonal of the bounding box. Each word more than the current best takes 4 off it,
             // but a result is only kept when it has strictly more words.
-            float newSize = Mathf.Sqrt((left - right) * (left - right) + (down - up) * (down - up));
+            float newSize = Mathf.Sqrt((maxX - minX) * (maxX - minX) + (maxY - minY) * (maxY - minY));
             int newWordsAmount = currentAttemptCrossWordsList.Count;
             if (newSize - (newWordsAmount - maxWordsCount) * 4 < generatedWordsSize && maxWordsCount < newWordsAmount)
             {
                 generatedWords = currentAttemptCrossWordsList;
                 generatedWordsSize = newSize;
                 maxWordsCount = newWordsAmount;
-                crosswordOriginX = right;
-                crosswordOriginY = up;
+                crosswordOriginX = minX;
+                crosswordOriginY = minY;
                 
-                crosswordWidth = left - right + 1;
-                crosswordHeight = down - up + 1;
+                crosswordWidth = maxX - minX + 1;
+                crosswordHeight = maxY - minY + 1;
             }
         }
         
