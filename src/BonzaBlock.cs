@@ -35,14 +35,14 @@ public class BonzaBlock : MonoBehaviour
     /// </summary>
     public bool IntersectsAnyOtherBlock(Vector3 offset)
     {
-        foreach (BonzaTileObject otherBlock in GetComponentsInChildren<BonzaTileObject>())
+        foreach (BonzaTileObject ownTile in GetComponentsInChildren<BonzaTileObject>())
         {
             foreach (BonzaTileObject tile in FindObjectsOfType<BonzaTileObject>())
             {
                 if (tile.transform.parent == transform) continue;
 
                 Vector3 tilePos = tile.transform.position;
-                Vector3 blockPos = otherBlock.transform.position + offset;
+                Vector3 blockPos = ownTile.transform.position + offset;
 
                 if(Mathf.RoundToInt(tilePos.x) == Mathf.RoundToInt(blockPos.x) &&
                     Mathf.RoundToInt(tilePos.y) == Mathf.RoundToInt(blockPos.y))
