@@ -27,10 +27,10 @@ public class BonzaTutorial : MonoBehaviour {
             mainCamera = Camera.main;
         }
 
-        BlockConnectionPoint easiestLevel = null;
-        int easiestLevelTiles = int.MaxValue;
+        BlockConnectionPoint easiestPoint = null;
+        int easiestPointTiles = int.MaxValue;
 
-        bool levelHasFancyPlacement = false;
+        bool easiestPointFits = false;
 
         foreach (BlockConnectionPoint connectionPoint in FindObjectsOfType<BlockConnectionPoint>())
         {
@@ -64,20 +64,20 @@ public class BonzaTutorial : MonoBehaviour {
 
             // The first candidate is always taken, and a fitting one replaces a non-fitting
             // choice. Fewer tiles wins only if the current choice doesn't fit or the new one does.
-            if (easiestLevel == null ||
-                (!levelHasFancyPlacement && fitsOnScreen || numTiles < easiestLevelTiles && (!levelHasFancyPlacement || fitsOnScreen)))
+            if (easiestPoint == null ||
+                (!easiestPointFits && fitsOnScreen || numTiles < easiestPointTiles && (!easiestPointFits || fitsOnScreen)))
             {
-                easiestLevel = connectionPoint;
-                levelHasFancyPlacement = fitsOnScreen;
-                easiestLevelTiles = numTiles;
+                easiestPoint = connectionPoint;
+                easiestPointFits = fitsOnScreen;
+                easiestPointTiles = numTiles;
             }
         }
         
-        if (easiestLevel != null)
+        if (easiestPoint != null)
         {
             gameObject.SetActive(true);
 
-            SpawnOnBlock(easiestLevel);
+            SpawnOnBlock(easiestPoint);
         }
         else
         {
