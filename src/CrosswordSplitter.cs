@@ -165,8 +165,8 @@ class CrosswordSplitter
         // later get connection points.
         foreach (var l in block)
         {
-            var x = (int)l.x;
-            var y = (int)l.y;
+            var x = l.x;
+            var y = l.y;
 
             if (x > 0 && letters[x - 1, y] != 0)
             {
