@@ -270,7 +270,7 @@ class CrosswordSplitter
     {
         // Stops at more than 5 tiles, at a bounding box 3 wide, or at a box 2 tall, which keeps
         // blocks small.
-        if (block.Count > 5)
+        if (block.Count > BonzaConstantVariables.MaxBlockAmount)
         {
             return true;
         }
@@ -291,10 +291,10 @@ class CrosswordSplitter
         int width = xMax - xMin + 1;
         int height = yMax - yMin + 1;
 
-        if (width >= 3)
+        if (width >= BonzaConstantVariables.MaxBlockWidth)
             return true;
         
-        if (height >= 2)
+        if (height >= BonzaConstantVariables.MaxBlockHeight)
             return true;
 
         return false;
