@@ -220,11 +220,10 @@ public class CrosswordsGenerator
 
                             if (acceptingWord && rating > 0)
                             {
-                                int newRating = -rating;
                                 // Each crossing is worth 100, far more than the 0..9 random
                                 // tie-breaker, so more crossings always win. Two crossings score
                                 // -200 plus the random value.
-                                float rnd = UnityEngine.Random.Range(0, 10) + newRating * 100;
+                                float rnd = UnityEngine.Random.Range(0, 10) - rating * 100;
                                 if (rnd < bestRating)
                                 {
                                     foundWord = true;
