@@ -172,6 +172,6 @@ public class WordsSpawner : MonoBehaviour
     {
         // x falls within ±2.65, and the life spawns just below the spawner.
         var pos = new Vector2(0.53f * Random.Range(-5f, 5f), transform.position.y - 0.53f);
-        GameObject extraLive = Instantiate<GameObject>(ExtraLivePrefab, pos, Quaternion.identity);
+        Instantiate<GameObject>(ExtraLivePrefab, pos, Quaternion.identity);
     }
 }
