@@ -43,7 +43,7 @@ class CrosswordSplitter
             var danglingLetters = FindDanglingLetters();
             foreach (var letter in danglingLetters)
             {
-                // The weights are written but never read in the shown code.
+                // The weights are written but read nowhere outside MarkWeights.
                 MarkWeights(letter.x, letter.y, 0);
             }
 
