@@ -12,9 +12,9 @@ namespace LinkTwo.Core.UI
     {
         public LinkTwoUIViewController ViewController { get; protected set; }
 
-        public delegate void OneLineUIViewEvent<in T>(T view) where T : LinkTwoUIView;
+        public delegate void LinkTwoUIViewEvent<in T>(T view) where T : LinkTwoUIView;
 
-        public delegate void OneLineUIViewEvent<in T, in U>(T view, U value) where T : LinkTwoUIView;
+        public delegate void LinkTwoUIViewEvent<in T, in U>(T view, U value) where T : LinkTwoUIView;
 
         /// <summary>
         /// Overrides must call this base, or ViewController stays unset and screen changes have no
@@ -60,13 +60,13 @@ namespace LinkTwo.Core.UI
         /// <summary>
         /// Raising an event with no subscribers does nothing.
         /// </summary>
-        protected void BroadcastUIViewEvent<T>(T view, OneLineUIViewEvent<T> evnt)
+        protected void BroadcastUIViewEvent<T>(T view, LinkTwoUIViewEvent<T> evnt)
             where T : LinkTwoUIView
         {
             evnt?.Invoke(view);
         }
 
-        protected void BroadcastUIViewEvent<T, U>(T view, OneLineUIViewEvent<T, U> evnt, U value)
+        protected void BroadcastUIViewEvent<T, U>(T view, LinkTwoUIViewEvent<T, U> evnt, U value)
             where T : LinkTwoUIView
         {
             evnt?.Invoke(view, value);
