@@ -7,11 +7,11 @@ namespace OddOneOut.Core.UI
 	public abstract class OddOneOutUIView : MonoBehaviour
 	{
 		//oneliner events to ensure we can pass a reference of the object that raised the event automatically
-		public delegate void OneLineUIViewEvent<T>(T view) where T : OddOneOutUIView;
+		public delegate void OddOneOutUIViewEvent<T>(T view) where T : OddOneOutUIView;
 		/// <summary>
 		/// The second form carries a value along with the view that raised the event.
 		/// </summary>
-		public delegate void OneLineUIViewEvent<T, U>(T view, U value) where T : OddOneOutUIView;
+		public delegate void OddOneOutUIViewEvent<T, U>(T view, U value) where T : OddOneOutUIView;
 
 		//protected constructor to ensure its only used as a base class for concrete views
 		protected OddOneOutUIView()
@@ -58,7 +58,7 @@ namespace OddOneOut.Core.UI
 		}
 
 		//oneliner event handling
-		protected void BroadcastUIViewEvent<T>(T view, OneLineUIViewEvent<T> evnt) where T : OddOneOutUIView
+		protected void BroadcastUIViewEvent<T>(T view, OddOneOutUIViewEvent<T> evnt) where T : OddOneOutUIView
 		{
 			// Copying to a local first means the null check and the call see the same delegate.
 			var handler = evnt;
@@ -66,7 +66,7 @@ namespace OddOneOut.Core.UI
 		}
 
 		//oneliner event handling
-		protected void BroadcastUIViewEvent<T, U>(T view, OneLineUIViewEvent<T, U> evnt, U value) where T : OddOneOutUIView
+		protected void BroadcastUIViewEvent<T, U>(T view, OddOneOutUIViewEvent<T, U> evnt, U value) where T : OddOneOutUIView
 		{
 			var handler = evnt;
 			handler?.Invoke(view, value);
