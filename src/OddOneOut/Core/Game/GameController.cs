@@ -547,13 +547,13 @@ namespace OddOneOut.Core.Game
             {
                 // Hex cells are placed by hand, so the row layout group must not move them.
                 RowAnchor.GetComponent<VerticalLayoutGroup>().enabled = false;
-                int temp2 = CalcWidOfHex();
-                offsetX = 1 * temp2;
-                offsetY = 0.75f * temp2;
+                int hexWidth = CalcWidOfHex();
+                offsetX = 1 * hexWidth;
+                offsetY = 0.75f * hexWidth;
                 // Centres the widest row on the anchor; startY puts the middle row at the anchor
                 // height.
-                startX = RowAnchor.anchoredPosition.x - (temp2 * LevelColumn / 2f) + (temp2 / 2f);
-                startY = RowAnchor.anchoredPosition.y + (LevelRow - 1) * 0.75f * temp2 * 0.5f;
+                startX = RowAnchor.anchoredPosition.x - (hexWidth * LevelColumn / 2f) + (hexWidth / 2f);
+                startY = RowAnchor.anchoredPosition.y + (LevelRow - 1) * 0.75f * hexWidth * 0.5f;
                 for (int i = 0; i < LevelRow; i++)
                 {
                     MapImages.Add(new List<EntryImage>());
@@ -570,17 +570,17 @@ namespace OddOneOut.Core.Game
                         tempGO.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 0.5f);
                         tempGO.GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 0.5f);
                         tempGO.GetComponent<RectTransform>().anchoredPosition3D = pos;
-                        tempGO.GetComponent<RectTransform>().sizeDelta = new Vector2(temp2, temp2);
+                        tempGO.GetComponent<RectTransform>().sizeDelta = new Vector2(hexWidth, hexWidth);
 
                         // Hexagon hit area with points 1 unit inside the cell so neighbouring
                         // colliders do not overlap.
                         Vector2[] path = new Vector2[6];
-                        path[0] = new Vector2(0, temp2 / 2f - 1);
-                        path[1] = new Vector2(temp2 / 2f - 1, temp2 / 4f);
-                        path[2] = new Vector2(temp2 / 2f - 1, -temp2 / 4f);
-                        path[3] = new Vector2(0, -temp2 / 2f + 1);
-                        path[4] = new Vector2(-temp2 / 2f + 1, -temp2 / 4f);
-                        path[5] = new Vector2(-temp2 / 2f + 1, temp2 / 4f);
+                        path[0] = new Vector2(0, hexWidth / 2f - 1);
+                        path[1] = new Vector2(hexWidth / 2f - 1, hexWidth / 4f);
+                        path[2] = new Vector2(hexWidth / 2f - 1, -hexWidth / 4f);
+                        path[3] = new Vector2(0, -hexWidth / 2f + 1);
+                        path[4] = new Vector2(-hexWidth / 2f + 1, -hexWidth / 4f);
+                        path[5] = new Vector2(-hexWidth / 2f + 1, hexWidth / 4f);
                         tempGO.AddComponent<PolygonCollider2D>().SetPath(0, path);
 
 
