@@ -225,11 +225,11 @@ namespace LinkTwo.Core.Game
             {
                 modeEvenet = OnGameModeWin;
 
-                LinkTwoWinView winView = Controller.ViewConrollerGame.CreateView<LinkTwoWinView>();
+                Controller.ViewConrollerGame.CreateView<LinkTwoWinView>();
             }
             else
             {
-                LinkTwoLoseView winView = Controller.ViewConrollerGame.CreateView<LinkTwoLoseView>();
+                Controller.ViewConrollerGame.CreateView<LinkTwoLoseView>();
             }
 
             if(modeEvenet != null)

@@ -18,9 +18,8 @@ namespace LinkTwo.Core.UI
             this.GetChild<Button>("button (level select)").onClick.AddListener(()=> { ViewController.CreateView<LinkTwoLevelSelectView>(); ViewController.UnloadView(this); });
             this.GetChild<Button>("button (settings)").onClick.AddListener(()=> { ViewController.CreateView<LinkTwoSettingsView>(); ViewController.UnloadView(this); });
 
-            int lvlInd = LinkTwoProgression.CurrentLevelIndex;
             // The progression index is zero-based, so index 0 shows "LEVEL 1".
-            this.GetChild<Text>("label (level num)").text = $"LEVEL {lvlInd + 1}";
+            this.GetChild<Text>("label (level num)").text = $"LEVEL {LinkTwoProgression.CurrentLevelIndex + 1}";
         }
 
         /// <summary>

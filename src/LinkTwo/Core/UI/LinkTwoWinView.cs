@@ -26,8 +26,7 @@ namespace LinkTwo.Core.UI
         {
             // Sets the current level to its own index again before rebuilding it, so the retry
             // replays the same level.
-            int lvl = LinkTwoProgression.CurrentLevelIndex;
-            LinkTwoProgression.SetCurrentLevel(lvl);
+            LinkTwoProgression.SetCurrentLevel(LinkTwoProgression.CurrentLevelIndex);
             LinkTwoGameModeController.Instance.Create(LinkTwoProgression.CurrentLevel.text);
             this.ViewController.UnloadView(this);
         }
