@@ -18,8 +18,7 @@ namespace OddOneOut.Extensions
             {
                 if (cntChild.name == name)
                 {
-                    result = cntChild;
-                    return result;
+                    return cntChild;
                 }
 
                 if (cntChild.childCount > 0)

@@ -173,8 +173,7 @@ namespace OddOneOut.Core.Game
                 return;
             }
 
-            TextAsset TA = CurrentData.DataFile;
-            MapText = TA.text;
+            MapText = CurrentData.DataFile.text;
 
             // ParseMap must run first: SpawnMap reads Map, the grid size and the hex flag it sets.
             ParseMap();
@@ -246,10 +245,9 @@ namespace OddOneOut.Core.Game
                 if (line.StartsWith("#")) break;
                 if (LookingForSettings)
                 {
-                    string lineTrimmed = line.Trim();
                     // A value containing "=" yields more than two parts and the whole line is
                     // rejected.
-                    string[] keyValuePair = lineTrimmed.Split('=');
+                    string[] keyValuePair = line.Split('=');
                     if (keyValuePair.Length != 2)
                     {
                         Debug.LogError("Invalid key-value pair in map file: " + line);
@@ -542,7 +540,6 @@ namespace OddOneOut.Core.Game
         {
             RemainingImages = new List<EntryImage>();
             MapImages = new List<List<EntryImage>>();
-            int temp = 0;
             if (HexGrid)
             {
                 // Hex cells are placed by hand, so the row layout group must not move them.
@@ -611,7 +608,6 @@ namespace OddOneOut.Core.Game
                     tempRowRect.SetParent(RowAnchor);
                     TempRect.Add(tempRowRect);
                     tempRowRect.localScale = Vector3.one;
-                    temp = Mathf.Max(temp, Map[i].Count);
                     for (int j = 0; j < Map[i].Count; j++)
                     {
                         GameObject tempGO = GameObject.Instantiate(PF_Image);
@@ -642,7 +638,6 @@ namespace OddOneOut.Core.Game
 
                 float width = x / LevelColumn;
                 float height = y / LevelRow;
-                float plantoAspect = width / height;
 
 
                 // All cells are sized from the first picture's texture aspect, fitted inside the
@@ -680,8 +675,7 @@ namespace OddOneOut.Core.Game
         private float GetAspectRatio(Sprite S)
         {
             // Uses the whole texture, so a sprite from an atlas gives the atlas aspect.
-            float AspectRatio = (float)S.texture.width / (float)S.texture.height;
-            return AspectRatio;
+            return (float)S.texture.width / (float)S.texture.height;
         }
         
         /// <summary>
@@ -770,12 +764,10 @@ namespace OddOneOut.Core.Game
             if (PowerAmountClearHalf > 0)
             {
                 PowerAmountClearHalf--;
-                int Half = 0;
                 for (int i = 0; i < MapImages.Count; i++)
                 {
                     // Odd-length rows keep the middle cell on the left when "RIGHT" is cleared,
                     // e.g. 5 cells clear indexes 2 to 4.
-                    Half = MapImages[i].Count / 2;
                     switch (SideToClear)
                     {
                         case "LEFT":

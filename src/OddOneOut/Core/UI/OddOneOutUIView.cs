@@ -60,16 +60,13 @@ namespace OddOneOut.Core.UI
 		//oneliner event handling
 		protected void BroadcastUIViewEvent<T>(T view, OddOneOutUIViewEvent<T> evnt) where T : OddOneOutUIView
 		{
-			// Copying to a local first means the null check and the call see the same delegate.
-			var handler = evnt;
-			handler?.Invoke(view);
+			evnt?.Invoke(view);
 		}
 
 		//oneliner event handling
 		protected void BroadcastUIViewEvent<T, U>(T view, OddOneOutUIViewEvent<T, U> evnt, U value) where T : OddOneOutUIView
 		{
-			var handler = evnt;
-			handler?.Invoke(view, value);
+			evnt?.Invoke(view, value);
 		}
 	}
 }

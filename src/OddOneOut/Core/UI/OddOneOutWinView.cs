@@ -20,16 +20,14 @@ namespace OddOneOut.Core.UI
 
 			GetChild<Button>("button (continue)").onClick.AddListener(() =>
 			{
-				GameController g = GameObject.FindObjectOfType<GameController>();
-				g.INPUT_PlayAgain();
+				GameObject.FindObjectOfType<GameController>().INPUT_PlayAgain();
 				ViewController.UnloadView(this);
 			});
 
 			// Unlike continue, this does not unload the view itself.
 			GetChild<Button>("button (back)").onClick.AddListener(() =>
 			{
-				GameController g = GameObject.FindObjectOfType<GameController>();
-				g.INPUT_BackToMenu();
+				GameObject.FindObjectOfType<GameController>().INPUT_BackToMenu();
 			});
 
 			// Logged each time this screen loads, so every win screen shown counts as one event.
