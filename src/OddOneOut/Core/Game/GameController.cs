@@ -376,10 +376,10 @@ namespace OddOneOut.Core.Game
                             foreach (string s in OddSpritesList)
                             {
                                 Odds o = new Odds();
-                                o.SpriteName = s.Split('-')[0].ToString();
+                                o.SpriteName = s.Split('-')[0];
                                 // A missing "-count" or a non-number throws here instead of being
                                 // logged like other fields.
-                                o.Counter = int.Parse(s.Split('-')[1].ToString());
+                                o.Counter = int.Parse(s.Split('-')[1]);
                                 OddSprites.Add(o);
                             }
                             break;
@@ -496,7 +496,7 @@ namespace OddOneOut.Core.Game
                 Map.Add(holder); // Normal Sprite Name / Odd Sprite Name
             }
             // Set from rows over columns, not from sprite sizes.
-            ImageAspectRatio = (float)LevelRow / (float)LevelColumn;
+            ImageAspectRatio = (float)LevelRow / LevelColumn;
         }
 
         private bool OddSpritesContains(string spriteName)
@@ -581,7 +581,7 @@ namespace OddOneOut.Core.Game
                         tempGO.AddComponent<PolygonCollider2D>().SetPath(0, path);
 
 
-                        EntryImage ei = tempGO.GetComponent(typeof(EntryImage)) as EntryImage;
+                        EntryImage ei = tempGO.GetComponent<EntryImage>();
 
                         MapImages[i].Add(ei);
                         if (OddSpritesContains(Map[i][j]))
@@ -614,7 +614,7 @@ namespace OddOneOut.Core.Game
                         RectTransform TempRectGO = tempGO.GetComponent<RectTransform>();
                         TempRectGO.SetParent(tempRowRect);
                         TempRectGO.localScale = Vector3.one;
-                        EntryImage ei = tempGO.GetComponent(typeof(EntryImage)) as EntryImage;
+                        EntryImage ei = tempGO.GetComponent<EntryImage>();
                         MapImages[i].Add(ei);
                         if (OddSpritesContains(Map[i][j]))
                         {
@@ -675,7 +675,7 @@ namespace OddOneOut.Core.Game
         private float GetAspectRatio(Sprite S)
         {
             // Uses the whole texture, so a sprite from an atlas gives the atlas aspect.
-            return (float)S.texture.width / (float)S.texture.height;
+            return (float)S.texture.width / S.texture.height;
         }
         
         /// <summary>
