@@ -526,7 +526,7 @@ public struct PackData
         if (IconSprite == null)
         {
             // The 2×2 size is a placeholder; LoadImage resizes the texture to the image.
-            Texture2D texture = (Texture2D)new Texture2D(2, 2);
+            Texture2D texture = new Texture2D(2, 2);
             texture.LoadImage(System.IO.File.ReadAllBytes(string.Format(ConstVariables.PackDataIconFilePath, PackBoxIconFileName)));
             IconSprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
