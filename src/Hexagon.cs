@@ -173,9 +173,7 @@ public class Hexagon : MonoBehaviour
             else
             {
                 Images[i].gameObject.SetActive(true);
-                //get the current Char.
-                Letter Temp = AlphabetList[i];
-                Images[i].SetUp(Temp);
+                Images[i].SetUp(AlphabetList[i]);
                 Images[i].AnimateMeOut(V2[i]);
             }
         }
