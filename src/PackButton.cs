@@ -156,27 +156,27 @@ public class PackButton : MonoBehaviour
             int packCount = PlayerPrefs.GetInt("PackOpened", 0);
             PlayerPrefs.SetInt("PackOpened", ++packCount);
             PlayerPrefs.Save();
-            string abc = string.Empty;
+            string ordinal = string.Empty;
             if (packCount==1)
             {
-                abc ="1st";
+                ordinal ="1st";
             }
             else if(packCount==2)
             {
-                abc ="2nd";
+                ordinal ="2nd";
             }
             else if(packCount==3)
             {
-                abc ="3rd";
+                ordinal ="3rd";
             }
             else
             {
                 // Counts above three just get "th", so 21 gives "21th".
-                abc=packCount+"th";
+                ordinal=packCount+"th";
             }
             // SelectedChapterName was set to this pack just before this method is called from
             // ButtonPlay.
-            FindObjectOfType<HomeScreenController>().AnalyticEvent(abc+"PackOpened:" + ConstVariables.SelectedChapterName);
+            FindObjectOfType<HomeScreenController>().AnalyticEvent(ordinal+"PackOpened:" + ConstVariables.SelectedChapterName);
         }
     }
 
