@@ -10,7 +10,7 @@ public static class ConstVariables
 
     /// <summary>The pack whose level the level scene plays.</summary>
     public static string SelectedChapterName = "INTRO";
-    public static int TempVariableNumberOfLevels;
+    public static int SelectedChapterNumberOfLevels;
 
     /// <summary>A life comes back every TotalTimeForRestLife hours, minutes and seconds.</summary>
     public static float TotalTimeForRestLifeHours = 0;

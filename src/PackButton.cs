@@ -117,7 +117,7 @@ public class PackButton : MonoBehaviour
             ConstVariables.SelectedChapterName = PackName; //SELECTING THE CHAPTER/PACK TO LOAD
             AnalyticEvent(PackName);
             ConstVariables.IsDailyCalenderLevel = false;
-            ConstVariables.TempVariableNumberOfLevels = NumberOfLevels;
+            ConstVariables.SelectedChapterNumberOfLevels = NumberOfLevels;
             print(DisplayName);
             PlayerPrefs.SetString("LastPlayedPack", DisplayName);
             PlayerPrefs.Save();
